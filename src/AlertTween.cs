@@ -1,0 +1,113 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AlertTween : MonoBehaviour {
+	
+	[SerializeField]
+	AudioClip _soundAlert;
+	
+	Color _color;
+	
+	Image _image;
+	float _time;
+	
+	const float DURATION = 1f;
+	
+	bool _isReverse;
+	float _percent;
+	
+	void Start()
+	{
+
+	}
+	
+	/// <summary>
+	/// Only the alpha and time are reset; _percent and _isReverse carry over from the previous run.
+	/// </summary>
+	void OnEnable()
+	{
+		SoundManager.PlaySound(_soundAlert, 1f);
+		_image = GetComponent<Image>();
+		_color = _image.color;
+		_time = 0;
+		_color.a = 0;
+		_image.color = _color;
+	}
+	
+	/// <summary>
+	/// Loops forever: fades alpha from 0 to 0.7 over 1s, then back again.
+	/// </summary>
+	void Update()
+	{
+		if( _isReverse )
+		{
+			if( _percent < 1f )
+			{
+				twinUpdate();
+			}
+			else
+			{
+				twinComplete();
+			}
+		}
+		else
+		{
+			if( _percent > 0 )
+			{
+				twinUpdate();
+			}
+			else
+			{
+				twinComplete();
+			}
+		}
+	}
+	
+	private void twinUpdate()
+	{
+		//twin update
+		twinApply();
+		twinPercentUpdate();
+	}
+	
+	private void twinApply()
+	{
+		_color.a = Mathf.Lerp(0f, 0.7f, _percent );
+		_image.color = _color;
+	}
+	
+	private void twinPercentUpdate()
+	{
+		_time += Time.deltaTime;
+		if( _isReverse )
+		{
+			_percent = _time / (DURATION);
+		}
+		else
+		{
+			_percent = 1 - (_time / (DURATION));
+		}
+	}
+	
+	private void twinComplete()
+	{
+		//set max or min value
+		if( _percent >= 0.5f )
+		{
+			_percent = 1;
+		}
+		else
+		{
+			_percent = 0;
+		}
+
+		twinApply();
+		twinLoop();
+	}
+	
+	private void twinLoop()
+	{
+		_isReverse = !_isReverse;
+		_time = 0;
+	}
+}
