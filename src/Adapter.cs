@@ -247,7 +247,7 @@ public class Adapter : MonoBehaviour {
 			case (int)MESSAGE.RECEIVE_ENEMY_ITEM :
 				// Enemy items apply only while the multiplayer opponent's turn is active and the
 				// ball is idle; at other times they are dropped.
-				if (Game.Instance != null && Game.Instance.currentPlayer == Def.PLAYER_MULTI && Game.Instance._ball.ballStatus == Ball.BallStatus.IDLE) {
+				if (Game.Instance != null && Game.Instance.currentPlayer == Def.PLAYER_MULTI && Game.Instance._ball.ballStatus == MoveBall.BallStatus.STOP) {
 					Def.ITEM_TYPE itemType = (Def.ITEM_TYPE)data[0];
 
 					if (itemType == Def.ITEM_TYPE.SIZE_UP) {
@@ -338,7 +338,7 @@ public class Adapter : MonoBehaviour {
 	}
 
 	public string getUUID() {
-		return UUID.M_Create_UUID ();
+		return _manager.getUUID ();
 	}
 
 	public string getVersionName() {

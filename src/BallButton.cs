@@ -70,7 +70,7 @@ public class BallButton : MonoBehaviour {
 		// match, on the other player's turn, the enemy ball is marked.
 		if( Game.Instance != null )
 		{
-			if( GameManager.Instance.gameMode == GameManager.GameModeType.OFFLINE && Game.Instance.currentPlayer == (int)Game.TURN.TURN_PLAYER_OTHER )
+			if( GameManager.Instance.gameMode == GameManager.GameModeType.OFFLINE && Game.Instance.currentPlayer == Def.PLAYER_2 )
 			{
 				if( GameManager.Instance.enemyBallType == _ballIndex )
 				{
@@ -145,7 +145,7 @@ public class BallButton : MonoBehaviour {
 		if( Game.Instance != null )
 		{
 			//인게임에서 적군 장착일때
-			if( Game.Instance.currentPlayer == (int)Game.TURN.TURN_PLAYER_OTHER )
+			if( Game.Instance.currentPlayer == Def.PLAYER_2 )
 			{
 				GameManager.Instance.enemyBallType = _ballIndex;
 			}

@@ -35,7 +35,7 @@ public class CameraMove : MonoBehaviour {
 		yield return new WaitForSeconds(1f);
 		// On the opponent's turn the sweep is skipped: the next loop step jumps to the final pose
 		// and the notice.
-		if( Game.Instance.currentPlayer == (int)Game.TURN.TURN_PLAYER_ENEMY )
+		if( Game.Instance.currentPlayer == Def.PLAYER_MULTI )
 		{
 			skip();
 		}
@@ -44,7 +44,7 @@ public class CameraMove : MonoBehaviour {
 			Game.Instance.ingameUI.showCamSkipButton();
 		}
 
-		if( GameManager.Instance.gameMode == GameManager.GameModeType.SINGLE || GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100 )
+		if( GameManager.Instance.gameMode == GameManager.GameModeType.STAGE || GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100 )
 		{
 			Game.Instance.ingameUI.setStageAlert(false);
 		}
@@ -71,7 +71,7 @@ public class CameraMove : MonoBehaviour {
 			
 			if(_time >= TOTAL_TIME )
 			{
-				if( GameManager.Instance.gameMode == GameManager.GameModeType.SINGLE || GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100 )
+				if( GameManager.Instance.gameMode == GameManager.GameModeType.STAGE || GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100 )
 				{
 					Game.Instance.setFrameNotice();
 				}

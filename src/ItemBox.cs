@@ -102,14 +102,14 @@ public class ItemBox : MonoBehaviour
 				if(PlayerInfo.Instance.Item_SizeUp > 0)
 				{
 					SoundManager.PlaySound(_soundUseItem);
-					Game.Instance.item_SizeUp();
+					Game.Instance.item_SizeUp(true);
 					// The pre-decrement writes the new stock back to PlayerInfo and shows the same
 					// value, e.g. 3 stocked shows 2.
 					stackedCount = --PlayerInfo.Instance.Item_SizeUp;
 					_button.interactable = false;
 					if(GameManager.Instance.gameMode == GameManager.GameModeType.MULTI)
 					{
-						byte[] useItemData = {Convert.ToByte(Def.MSG_DATA.USE_ITEM), Convert.ToByte(_itemType)};
+						byte[] useItemData = {Convert.ToByte(MESSAGE.USE_ITEM), Convert.ToByte(_itemType)};
 						Adapter.Instance.send(MESSAGE.DATA, useItemData);
 					}
 				}
@@ -123,12 +123,12 @@ public class ItemBox : MonoBehaviour
 				if(PlayerInfo.Instance.Item_NoGutter > 0)
 				{
 					SoundManager.PlaySound(_soundUseItem);
-					Game.Instance.item_gutterBlocker();
+					Game.Instance.item_gutterBlocker(true);
 					stackedCount = --PlayerInfo.Instance.Item_NoGutter;
 					_button.interactable = false;
 					if(GameManager.Instance.gameMode == GameManager.GameModeType.MULTI)
 					{
-						byte[] useItemData = {Convert.ToByte(Def.MSG_DATA.USE_ITEM), Convert.ToByte(_itemType)};
+						byte[] useItemData = {Convert.ToByte(MESSAGE.USE_ITEM), Convert.ToByte(_itemType)};
 						Adapter.Instance.send(MESSAGE.DATA, useItemData);
 					}
 				}
@@ -143,12 +143,12 @@ public class ItemBox : MonoBehaviour
 					if(Game.Instance.isBonusScorePinAble())
 					{
 						SoundManager.PlaySound(_soundUseItem);
-						Game.Instance.item_randomBonusPin();
+						Game.Instance.item_randomBonusPin(true);
 						stackedCount = --PlayerInfo.Instance.Item_BonusPin;
 						_button.interactable = false;
 						if(GameManager.Instance.gameMode == GameManager.GameModeType.MULTI)
 						{
-							byte[] useItemData = {Convert.ToByte(Def.MSG_DATA.USE_ITEM), Convert.ToByte(_itemType)};
+							byte[] useItemData = {Convert.ToByte(MESSAGE.USE_ITEM), Convert.ToByte(_itemType)};
 							Adapter.Instance.send(MESSAGE.DATA, useItemData);
 						}
 					}
@@ -168,12 +168,12 @@ public class ItemBox : MonoBehaviour
 				if(PlayerInfo.Instance.Item_TwinBall > 0)
 				{
 					SoundManager.PlaySound(_soundUseItem);
-					Game.Instance.item_twinBall();
+					Game.Instance.item_twinBall(true);
 					stackedCount = --PlayerInfo.Instance.Item_TwinBall;
 					_button.interactable = false;
 					if(GameManager.Instance.gameMode == GameManager.GameModeType.MULTI)
 					{
-						byte[] useItemData = {Convert.ToByte(Def.MSG_DATA.USE_ITEM), Convert.ToByte(_itemType)};
+						byte[] useItemData = {Convert.ToByte(MESSAGE.USE_ITEM), Convert.ToByte(_itemType)};
 						Adapter.Instance.send(MESSAGE.DATA, useItemData);
 					}
 				}
@@ -186,12 +186,12 @@ public class ItemBox : MonoBehaviour
 				if(PlayerInfo.Instance.Item_GhostBall > 0)
 				{
 					SoundManager.PlaySound(_soundUseItem);
-					Game.Instance.item_ghostBall();
+					Game.Instance.item_ghostBall(true);
 					stackedCount = --PlayerInfo.Instance.Item_GhostBall;
 					_button.interactable = false;
 					if(GameManager.Instance.gameMode == GameManager.GameModeType.MULTI)
 					{
-						byte[] useItemData = {Convert.ToByte(Def.MSG_DATA.USE_ITEM), Convert.ToByte(_itemType)};
+						byte[] useItemData = {Convert.ToByte(MESSAGE.USE_ITEM), Convert.ToByte(_itemType)};
 						Adapter.Instance.send(MESSAGE.DATA, useItemData);
 					}
 				}

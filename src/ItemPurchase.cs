@@ -70,15 +70,15 @@ public class ItemPurchase : MonoBehaviour
 			switch(_purchaseItemType)
 			{
 				case Def.ITEM_TYPE.SIZE_UP:
-					Game.Instance.item_SizeUp();
+					Game.Instance.item_SizeUp(true);
 					Game.Instance.disableItemButton(_purchaseItemType);
 					break;
 				case Def.ITEM_TYPE.NO_GUTTER:
-					Game.Instance.item_gutterBlocker();
+					Game.Instance.item_gutterBlocker(true);
 					Game.Instance.disableItemButton(_purchaseItemType);
 					break;
 				case Def.ITEM_TYPE.BONUS_PIN:
-					Game.Instance.item_randomBonusPin();
+					Game.Instance.item_randomBonusPin(true);
 					// The bonus pin button stays usable while another bonus pin can still be
 					// placed.
 					if(!Game.Instance.isBonusScorePinAble())
@@ -87,11 +87,11 @@ public class ItemPurchase : MonoBehaviour
 					}
 					break;
 				case Def.ITEM_TYPE.TWIN_BALL:
-					Game.Instance.item_twinBall();
+					Game.Instance.item_twinBall(true);
 					Game.Instance.disableItemButton(_purchaseItemType);
 					break;
 				case Def.ITEM_TYPE.GHOST_BALL:
-					Game.Instance.item_ghostBall();
+					Game.Instance.item_ghostBall(true);
 					Game.Instance.disableItemButton(_purchaseItemType);
 					break;
 			}

@@ -23,7 +23,7 @@ public class MessageManager : MonoBehaviour
 	public void createMessageBox(int type)
 	{
 		createMessageBox(type, true);
-		byte[] sendData = {Convert.ToByte(Def.MSG_DATA.MESSAGE), Convert.ToByte(type)};
+		byte[] sendData = {Convert.ToByte(MESSAGE.SOCIAL_MESSAGE), Convert.ToByte(type)};
 		Adapter.Instance.send(MESSAGE.DATA, sendData);
 	}
 

@@ -168,7 +168,7 @@ public class MoveBall : MonoBehaviour {
 		
 		if (Game.Instance.ingameUI._tutorialPopup.gameObject.activeSelf) {
 			Game.Instance.ingameUI.setTutorialStep(TutorialPopup.TUTORIAL_STEP.TILT);
-		} else if (GameManager.Instance.gameMode == GameManager.GameModeType.SINGLE && PlayerInfo.Instance.level <= 5
+		} else if (GameManager.Instance.gameMode == GameManager.GameModeType.STAGE && PlayerInfo.Instance.level <= 5
 					&& Game.Instance.currentFrame == 0 && Game.Instance.currentRound == 0) {
 			Game.Instance.showTiltTutorial();
 		}

@@ -37,7 +37,7 @@ public class PinControl : MonoBehaviour {
 			bool isClear = isClearPin(i);
 			// On an online opponent's turn the received state decides, not local physics: a pin
 			// that arrived non-kinematic counts as cleared, so both clients remove the same pins.
-			if( GameManager.Instance.gameMode == GameManager.GameModeType.MULTI && Game.Instance.currentPlayer == (int)Game.TURN.TURN_PLAYER_ENEMY && !GameManager.Instance.isComputer )
+			if( GameManager.Instance.gameMode == GameManager.GameModeType.MULTI && Game.Instance.currentPlayer == Def.PLAYER_MULTI && !GameManager.Instance.isComputer )
 			{
 				isClear = !GameManager.Instance._receivePinInfo[count]._isKinematic;
 			}
@@ -238,7 +238,7 @@ public class PinControl : MonoBehaviour {
 	{
 		if( other.gameObject.layer == LayerMask.NameToLayer("Ball") || other.gameObject.layer == LayerMask.NameToLayer("GhostBall") )
 		{
-			if( Game.Instance.currentPlayer == (int)Game.TURN.TURN_PLAYER_ENEMY && !GameManager.Instance.isComputer )
+			if( Game.Instance.currentPlayer == Def.PLAYER_MULTI && !GameManager.Instance.isComputer )
 			{
 				int count = getFirstPinNum();
 				
@@ -260,7 +260,7 @@ public class PinControl : MonoBehaviour {
 					}
 				}
 			}
-			else if (Game.Instance.currentPlayer == (int)Game.TURN.TURN_PLAYER_ME)
+			else if (Game.Instance.currentPlayer == Def.PLAYER_1)
 			{
 				for(int i=0; i<_pins.Length; ++i)
 				{

@@ -287,7 +287,7 @@ public class PinStateNoticeManager : MonoBehaviour
         Game.Instance.setNextRound();
 
         if (isStrike == false) yield break;
-        if (GameManager.Instance.gameMode != GameManager.GAME_MODE.NORMAL) yield break;
+        if (GameManager.Instance.gameMode != GameManager.GameModeType.STAGE) yield break;
         if (GameManager.Instance.isBonusStage) yield break;
         if (Game.Instance.currentFrame >= Game.Instance.currentMaxFrame) yield break;
 
