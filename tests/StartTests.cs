@@ -1,0 +1,16 @@
+using Xunit;
+
+public class StartTests : Play
+{
+	[Fact]
+	public void SavedPlayerIsLoadedAndMainMenuOpens()
+	{
+		host.Start();
+		PlayerInfo.Instance.Gold = 123456;
+		NewHost();
+		string screen = host.Start();
+		Assert.Contains("screen: MainMenuUI", screen);
+		Assert.Contains("Gold/Count: 123.4K", screen);
+		Assert.Empty(UnityEngine.Engine.errors);
+	}
+}
