@@ -13,7 +13,7 @@ public class Host
 {
 	public const float FRAME = 1f / 60f;
 	public const float SETTLE = 0.1f;
-	public const string USAGE = "commands: click <button> | drag <dx> <dy> [steps] | tilt <x> | back | wait <seconds> | fall <n> [n...] | gutter | pit | receive <data> | receiveInt <type|value> | receiveString <type|data> | receiveByteArray <type|b0|b1...> | gamestart <isMy|myBytes|enemyBytes> | screen | quit";
+	public const string USAGE = "commands: click <button> | drag <dx> <dy> [steps] | tilt <x> | back | background | wait <seconds> | fall <n> [n...] | gutter | pit | receive <data> | receiveInt <type|value> | receiveString <type|data> | receiveByteArray <type|b0|b1...> | gamestart <isMy|myBytes|enemyBytes> | screen | quit";
 
 	public readonly Activity activity;
 
@@ -105,6 +105,11 @@ public class Host
 				return true;
 			case "back":
 				Engine.PressKey(KeyCode.Escape);
+				return true;
+			case "background":
+				// The phone leaves the app and comes back.
+				Engine.Broadcast("OnApplicationPause", true);
+				Engine.Broadcast("OnApplicationPause", false);
 				return true;
 			case "wait":
 				if (words.Length != 2) {
