@@ -1267,6 +1267,7 @@ public class PlayerInfo : MonoBehaviour
 
 		data[KEY_CLEAR_LEVEL] = clearLevel;
 		data[KEY_CLEAR_BONUS_LEVEL] = clearBonusLevel;
+		data[KEY_BONUS_REAWRD_LEVEL] = bonusRewardLevel;
 		data[KEY_CLEAR_GRADE] = getClearGradeSaveData();
 		data[KEY_BEST_SCORE] = getBestScoreSaveData();
 
@@ -1363,6 +1364,7 @@ public class PlayerInfo : MonoBehaviour
 
 		_clearLevel = jsonData.Keys.Contains(KEY_CLEAR_LEVEL) ? (int)jsonData[KEY_CLEAR_LEVEL] : 0;
 		_clearBonusLevel = jsonData.Keys.Contains(KEY_CLEAR_BONUS_LEVEL) ? (int)jsonData[KEY_CLEAR_BONUS_LEVEL] : 0;
+		_bonusRewardLevel = jsonData.Keys.Contains(KEY_BONUS_REAWRD_LEVEL) ? (int)jsonData[KEY_BONUS_REAWRD_LEVEL] : 0;
 		parseClearGradeSaveData(jsonData.Keys.Contains(KEY_CLEAR_GRADE) ? (string)jsonData[KEY_CLEAR_GRADE] : string.Empty);
 		parseBestScoreSaveData(jsonData.Keys.Contains(KEY_BEST_SCORE) ? (string)jsonData[KEY_BEST_SCORE] : string.Empty);
 
