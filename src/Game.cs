@@ -1076,7 +1076,7 @@ public class Game : MonoBehaviour
             // stands; e.g. 66 = bits 1 and 6, pins 2 and 7 left standing. These checks run after
             // the strike branch, so a matching leave replaces the type chosen there. 578 and 580
             // also appear under CHARLTY, which comes first.
-            if (pinBitmask == 66 || pinBitmask == 204 || pinBitmask == 194 || pinBitmask == 772)
+            if (pinBitmask == 66 || pinBitmask == 516 || pinBitmask == 194 || pinBitmask == 772)
                 type = SPLIT_TYPE.BABY_SPLIT;
             else if (pinBitmask == 576)
                 type = SPLIT_TYPE.BEAD_POST;
@@ -1436,7 +1436,7 @@ public class Game : MonoBehaviour
 
         // If the ball is still moving, the tutorial is deferred by setting isTutorial, and it is
         // shown when the next ball becomes playable.
-        if(_ball.ballStatus != MoveBall.BallStatus.STOP)
+        if(_ball.ballStatus == MoveBall.BallStatus.MOVE)
         {
             isTutorial = true;
             return;
