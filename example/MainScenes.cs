@@ -52,6 +52,7 @@ public static class MainScenes
 		Build.Button("Setting", profile.transform, profile.showSetting);
 
 		Popups.AddCommon(canvas);
+		Popups.AddMain(canvas);
 	}
 
 	// The map's rows: ROWS reused rows of BUTTONS stage buttons (enough for stages 1-20 while fewer

@@ -83,6 +83,19 @@ public static class Popups
 		Close(popup);
 	}
 
+	/// <summary>The main menu's own popups: the package offer (package 1 below 50 cleared stages, else
+	/// package 3) and the day's attendance gift.</summary>
+	public static void AddMain(Transform canvas)
+	{
+		SpecialShopPopup special = Popup<SpecialShopPopup>(Def.POPUP_SPECIAL, canvas);
+		Build.Set(special, "_package1", Build.Obj("Package1", special.transform));
+		Build.Set(special, "_package3", Build.Obj("Package3", special.transform));
+		Build.Set(special, "_txtPrice", Build.Text("Price", special.transform));
+		Build.Button("Buy", special.transform, special.OnClick);
+		Close(special);
+		Close(Popup<AttendancePopup>(Def.POPUP_ATTENDANCE, canvas));
+	}
+
 	// The consent options belong to the GDPR SDK, which is not here: the popup only closes.
 	private static void AddGdpr(Transform canvas)
 	{

@@ -100,6 +100,7 @@ public class UIMain : UIScreen
         if( !GameManager.Instance.isCheckSpecialPackage )
         {
             GameManager.Instance.isCheckSpecialPackage = true;
+            UIManager.Instance.showPopup(Def.POPUP_SPECIAL);
         }
 
         // Day key for attendance checks. It is not a true day count because every year counts as
@@ -108,6 +109,7 @@ public class UIMain : UIScreen
         int currDay = (System.DateTime.Today.Year * 365) + System.DateTime.Today.DayOfYear;
         if( PlayerInfo.Instance.attendanceDay < currDay )
         {
+            UIManager.Instance.showPopup(Def.POPUP_ATTENDANCE);
         }
 
 		// Multiplayer stays locked until at least one stage is cleared, so clearLevel is 0 before

@@ -41,6 +41,7 @@ public class MenuTests : Play
 	public void MultiplayerIsLockedUntilStageOneIsCleared()
 	{
 		host.Start();
+		Do("click Close", "click Close");
 		Assert.Equal("_sprMultiLock", Art("Multi"));
 		string shown = Do("click Multi");
 		Assert.DoesNotContain("popup:", shown);
@@ -52,6 +53,29 @@ public class MenuTests : Play
 		Do("click Profile", "click Main");
 		Assert.Equal("_sprMultiUnlock", Art("Multi"));
 		Assert.Contains("popup: BettingPopup", Do("click Multi"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void MainMenuOffersThePackageAndGivesTheDaysDiamondOnce()
+	{
+		string shown = host.Start();
+		Assert.Contains("popup: SpecialPopup", shown);
+		Assert.Contains("popup: AttendancePopup", shown);
+		Assert.Contains("Diamond/Count: 1", shown);
+		shown = Do("click Close");
+		Assert.DoesNotContain("AttendancePopup", shown);
+		Assert.Contains("popup: SpecialPopup", shown);
+
+		NewHost();
+		shown = host.Start();
+		Assert.Contains("popup: SpecialPopup", shown);
+		Assert.DoesNotContain("AttendancePopup", shown);
+		shown = Do("click Buy");
+		Assert.Equal("send INAPP_PURCHASE 6", Sent().Last());
+		Assert.DoesNotContain("popup:", shown);
+		Assert.Contains("Diamond/Count: 1", shown);
+		Assert.Equal(1, PlayerInfo.Instance.Diamond);
 		Assert.Empty(Engine.errors);
 	}
 
@@ -158,12 +182,13 @@ public class MenuTests : Play
 	public void InAppPurchaseOnlyAsksTheStore()
 	{
 		host.Start();
+		// The one diamond is the attendance popup's.
 		string shown = Do("click Shop", "click BuyDiamond3");
 		Assert.Contains("send INAPP_PURCHASE 3", Sent());
-		Assert.Contains("Diamond/Count: 0", shown);
+		Assert.Contains("Diamond/Count: 1", shown);
 		Do("click Close", "click Special2");
 		Assert.Contains("send INAPP_PURCHASE 7", Sent());
-		Assert.Equal(0, PlayerInfo.Instance.Diamond);
+		Assert.Equal(1, PlayerInfo.Instance.Diamond);
 		Assert.Equal(5000, PlayerInfo.Instance.Gold);
 		Assert.Empty(Engine.errors);
 	}
@@ -220,6 +245,7 @@ public class MenuTests : Play
 	public void ProfileShowsThePlayersRecord()
 	{
 		host.Start();
+		Do("click Close", "click Close");
 		PlayerInfo p = PlayerInfo.Instance;
 		p.win = 7; p.lose = 2; p.draw = 1;
 		p.multiTotalScore = 1234; p.multiBestScore = 250; p.multiStrikeCount = 30; p.multiSpareCount = 20;
@@ -239,6 +265,7 @@ public class MenuTests : Play
 	public void QuitPopupQuitsOrShowsMoreGames()
 	{
 		host.Start();
+		Do("click Close", "click Close");
 		string shown = Do("back");
 		Assert.Contains("popup: QuitPopup", shown);
 		Assert.Contains("Description: Do you want to quit the game?", shown);
