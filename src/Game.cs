@@ -954,10 +954,14 @@ public class Game : MonoBehaviour
 
         List<Score> _currentScore = (currentPlayer == 1 ? _myScore : _enemyScore);
 
-        // A gutter ball that knocked nothing returns early, so no strike or spare chain is updated
-        // for that throw.
+        // A gutter ball that knocked nothing returns early; it ends the strike chain, and no spare
+        // chain is updated for that throw.
         if (_ball._isGutter == true && _currentScore[_currentScore.Count - 1].pinCount == 0)    // 거터
         {
+            if (currentPlayer == 1)
+                _myStrikeChains = 0;
+            else
+                _enemyStrikeChains = 0;
             _lastSplitState = SPLIT_TYPE.GUTTER;
             return;
         }
@@ -1190,7 +1194,7 @@ public class Game : MonoBehaviour
         List<int> indexList = new List<int>();
 
         // This collects pins that are standing and not yet bonus pins, using 1-based numbers that
-        // are converted back to bits below. Every eligible pin becomes a bonus pin.
+        // are converted back to bits below. One of them, picked at random, becomes a bonus pin.
         for (int i = 0; i < 10; i++)
         {
             if (((bitmask >> i) & 0x01) == 1)
@@ -1200,11 +1204,8 @@ public class Game : MonoBehaviour
         if (indexList.Count == 0)
             return;
 
-        for (int i = 0; i < indexList.Count; i++)
-        {
-            int index = indexList[i];
-            this.bonusPinBitmask |= (1 << (index - 1));
-        }
+        int index = indexList[Random.Range(0, indexList.Count)];
+        this.bonusPinBitmask |= (1 << (index - 1));
 
         ingameUI.setPinVisualizerBonusPin(bonusPinBitmask);
     }
@@ -1286,9 +1287,9 @@ public class Game : MonoBehaviour
     {
         int strikesChains = (player == 1 ? _myStrikeChains : _enemyStrikeChains);
 
-        // A perfect game means currentMaxFrame + 2 strikes in a row, which counts the two extra
-        // strikes in the last frame.
-        return (currentMaxFrame + 2 == strikesChains);
+        // A perfect game means defaultMaxFrame + 2 strikes in a row, which counts the two extra
+        // strikes in the last frame, and three more for each continued frame, as in checkPinState.
+        return (defaultMaxFrame + 2 + ((currentMaxFrame - defaultMaxFrame) * 3) == strikesChains);
     }
 
     /// <summary>

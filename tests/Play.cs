@@ -39,6 +39,13 @@ public abstract class Play : IDisposable
 		return output;
 	}
 
+	/// <summary>The number of the one pin the bonus pin item marked.</summary>
+	protected static int BonusPin()
+	{
+		Pin pin = Assert.Single(Resources.FindObjectsOfTypeAll<Pin>(), p => p.transform.Find("BonusMark").gameObject.activeSelf);
+		return int.Parse(pin.name.Substring(3));
+	}
+
 	/// <summary>The messages sent to the activity so far, as the host prints them.</summary>
 	protected string[] Sent()
 	{

@@ -92,7 +92,7 @@ public class ScoringTests : LanePlay
 		host.Start();
 		string screen = Do("click Stage", "click Ok");
 		Assert.Equal("X|X|||", Board(screen));
-		Assert.Contains("MyScore/Total: 30<size=20>+10</size>", screen);
+		Assert.Contains("MyScore/Total: 30<size=20>+1</size>", screen);
 		Assert.Contains("Stage/StageNumber: 1 STAGE", screen);
 		Intro();
 		screen = Throw(All);

@@ -240,13 +240,14 @@ public class StageTests : LanePlay
 		Assert.True(ball._twinBall.gameObject.activeSelf);
 		Assert.Equal(LayerMask.NameToLayer("GhostBall"), ball.gameObject.layer);
 		Assert.True(ball.GetComponent<MeshRenderer>().material.color.a < 1f);
-		Assert.All(Object.FindObjectsOfType<Pin>(), pin => Assert.True(pin.transform.Find("BonusMark").gameObject.activeSelf));
+		// One pin, picked at random, is the bonus pin.
+		int bonus = BonusPin();
 		Intro();
 		Do("drag 0 -0.1", "drag 0 0.3");
 		Assert.Contains("the gutter blocker keeps the ball out", Do("gutter"));
-		screen = Do("fall 1 2 3", "pit", "wait 3.1");
-		// Each bonus pin down is a point more.
-		Assert.Contains("MyScore/Total: 3<size=20>+3</size>", screen);
+		screen = Do("fall " + bonus, "pit", "wait 3.1");
+		// The bonus pin down is a point more.
+		Assert.Contains("MyScore/Total: 1<size=20>+1</size>", screen);
 		// Items are for a ball at rest: not while the second ball is offered.
 		Assert.Contains("no button ItemBox on screen", Do("click ItemBox"));
 		NewHost();
