@@ -53,6 +53,8 @@ public class BettingPopup : UIScreen
 
 	public void setEnableButtons(bool isEnable)
 	{
+		// A fallback still pending from an earlier request is dropped.
+		StopAllCoroutines();
 		if (isEnable == false) {
 			// Disabling also starts a 10-second fallback that turns the buttons back on.
 			StartCoroutine(autoRestoreBtn());

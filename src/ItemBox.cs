@@ -236,7 +236,7 @@ public class ItemBox : MonoBehaviour
 		}
 
 		// Only multiplayer greys out the button when nothing is stocked and diamonds are short;
-		// with stock left the button is re-enabled here.
+		// a button greyed that way is re-enabled here, one locked by use stays so until reset.
 		if(GameManager.Instance.gameMode == GameManager.GameModeType.MULTI)
 		{
 			if(count <= 0 && _price > PlayerInfo.Instance.Diamond)
@@ -246,7 +246,8 @@ public class ItemBox : MonoBehaviour
 			}
 			else
 			{
-				_button.interactable = true;
+				if(_imgIcon.sprite == _sprIconOff)
+					_button.interactable = true;
 				_imgIcon.sprite = _sprIconOn;
 			}
 		}

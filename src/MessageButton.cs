@@ -15,10 +15,14 @@ public class MessageButton : MonoBehaviour
 	void OnEnable()
 	{
 		// The coroutine stops while disabled, so on re-enable the button is unlocked here if the
-		// cooldown has passed.
+		// cooldown has passed, and otherwise the wait for the rest of it starts again.
 		if(Time.time >= _lastMessagingTime + 10.0f)
 		{
 			this.GetComponent<Button>().interactable = true;
+		}
+		else
+		{
+			StartCoroutine(reactiveButton());
 		}
 	}
 
@@ -32,7 +36,7 @@ public class MessageButton : MonoBehaviour
 
 	private IEnumerator reactiveButton()
 	{
-		yield return new WaitForSeconds(10.0f);
+		yield return new WaitForSeconds(_lastMessagingTime + 10.0f - Time.time);
 		this.GetComponent<Button>().interactable = true;
 	}
 }

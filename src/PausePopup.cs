@@ -23,11 +23,15 @@ public class PausePopup : UIScreen
             Time.timeScale = 0;
         }
 
-        // Retry is locked in multiplayer and on bonus stages; retry() still turns a multiplayer
-        // retry into a quit as a fallback.
+        // Retry is locked in multiplayer and on bonus stages and open elsewhere; retry() still
+        // turns a multiplayer retry into a quit as a fallback.
         if (GameManager.Instance.gameMode == GameManager.GameModeType.MULTI || GameManager.Instance.isBonusStage)
         {
             _retryBtn.interactable = false;
+        }
+        else
+        {
+            _retryBtn.interactable = true;
         }
 
         refreshSound();

@@ -21,7 +21,7 @@ public class ScoreBoardManager : MonoBehaviour
 	[SerializeField] private bool _isReverse;
 
 	/// <summary>
-	/// This is never reset in reset(), so a second reset places boxes after the width already used.
+	/// Zeroed in reset(), which lays the boxes out again from the start.
 	/// </summary>
 	private float _positionX = 0;
 
@@ -40,6 +40,7 @@ public class ScoreBoardManager : MonoBehaviour
 			Destroy(_frameBoxList[i].gameObject);
 		}
 		_frameBoxList.Clear();
+		_positionX = 0;
 
 		//설정된 프레임으로 New Create
 		for (int i = 0; i < Game.Instance.defaultMaxFrame; i++)

@@ -135,8 +135,6 @@ public class SlidePopup : UIScreen {
             _panel.anchoredPosition = position;
             yield return new WaitForEndOfFrame();
         }
-        // Resetting the flag means a second close request during the slide-out does nothing.
-        _closeAble = false;
         close();
         yield break;
     }
@@ -147,6 +145,8 @@ public class SlidePopup : UIScreen {
     public void closePopup() {
         SoundManager.PlaySound(_soundButton, 1.0f);
         if (!_closeAble) { return; }
+        // Resetting the flag means a second close request during the slide-out does nothing.
+        _closeAble = false;
         StartCoroutine(slideOut());
     }
 

@@ -80,6 +80,24 @@ public class MenuTests : Play
 	}
 
 	[Fact]
+	public void SlideMenuSlidesOutOnceForTwoQuickBackKeys()
+	{
+		host.Start();
+		// The first back key starts the slide-out; a second one a frame later while it moves on
+		// does not start it again from the menu's place.
+		Do("click Slide", "wait 0.5", "back");
+		RectTransform panel = (RectTransform)Object.FindObjectOfType<SlidePopup>().transform.Find("Panel");
+		float x = panel.anchoredPosition.x;
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Step(Host.FRAME);
+		Assert.True(panel.anchoredPosition.x > x);
+		string shown = Do("wait 0.5");
+		Assert.DoesNotContain("SlidePopup", shown);
+		Assert.Contains("popup: AttendancePopup", shown);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void StageMapMarksFollowProgress()
 	{
 		host.Start();
