@@ -115,7 +115,15 @@ public class ChoicePopup : UIScreen
                 var fs = new System.IO.FileStream(file_path, System.IO.FileMode.Open);
                 System.IO.BinaryReader br = new System.IO.BinaryReader(fs);
 
-                int byte_length = br.ReadInt32();
+                // A file that an interrupted save left short is treated as on a mismatch below.
+                int byte_length = fs.Length < 12 ? -1 : br.ReadInt32();
+                if (byte_length < 0 || fs.Length < 12 + (long)byte_length)
+                {
+                    br.Close();
+                    fs.Close();
+                    UIManager.Instance.changeScene("StageScene");
+                    return;
+                }
                 byte[] save_data = br.ReadBytes(byte_length);
 
                 long check_sum = br.ReadInt64();

@@ -1136,9 +1136,10 @@ public class PlayerInfo : MonoBehaviour
 	public void save()
 	{
 		// Setters call this on every assignment, so this check is what keeps unchanged values from
-		// being written to disk.
+		// being written to disk; it is cleared once the change is written.
 		if(!_isDirty)
 			return;
+		_isDirty = false;
 
 		// Building the JSON also raises the save version, so each save carries a higher version
 		// than the last.
@@ -1211,8 +1212,15 @@ public class PlayerInfo : MonoBehaviour
 			FileStream fs = new FileStream(path, FileMode.Open);
 			BinaryReader br = new BinaryReader(fs);
 			
-			// Reads the layout written by save(): length, data, then checksum.
-			int dataLength = br.ReadInt32();
+			// Reads the layout written by save(): length, data, then checksum. A file that an
+			// interrupted save left shorter than that is ignored, as on a mismatch below.
+			int dataLength = fs.Length < 12 ? -1 : br.ReadInt32();
+			if(dataLength < 0 || fs.Length < 12 + (long)dataLength)
+			{
+				br.Close();
+				fs.Close();
+				return;
+			}
 			data = br.ReadBytes(dataLength);
 			long hash = br.ReadInt64();
 			
