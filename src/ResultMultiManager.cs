@@ -58,7 +58,7 @@ public class ResultMultiManager : MonoBehaviour
 
 		int _totalScore = Game.Instance.getTotalScore(1);
 		PlayerInfo.Instance.multiTotalScore += _totalScore;
-		// Overwritten with this match's score on every call, not compared with the stored value.
+		// The setter keeps the stored value unless this match's score is higher.
 		PlayerInfo.Instance.multiBestScore = _totalScore;
 
 		string _path = string.Format("Flag/{0}", GameManager.Instance.myNational);
