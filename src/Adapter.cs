@@ -277,17 +277,17 @@ public class Adapter : MonoBehaviour {
 
 		bool isMy = int.Parse (datas [0]) == 1;
 
-		string[] dataArray0 = datas [1].Split (',');
-		byte[] myData = new byte[dataArray0.Length];
+		string[] myByteTexts = datas [1].Split (',');
+		byte[] myData = new byte[myByteTexts.Length];
 		for (int i = 0; i < myData.Length; i++) {
-			myData [i] = byte.Parse (dataArray0 [i]);
+			myData [i] = byte.Parse (myByteTexts [i]);
 		}
 
-		string[] dataArray1 = datas [2].Split (',');
+		string[] enemyByteTexts = datas [2].Split (',');
 
-		byte[] enemyData = new byte[dataArray1.Length];
+		byte[] enemyData = new byte[enemyByteTexts.Length];
 		for (int i = 0; i < enemyData.Length; i++) {
-			enemyData [i] = byte.Parse (dataArray1 [i]);
+			enemyData [i] = byte.Parse (enemyByteTexts [i]);
 		}
 
 		// Two zero bytes mean no country code, matching how myMultiInfo encodes "none".

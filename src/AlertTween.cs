@@ -43,40 +43,40 @@ public class AlertTween : MonoBehaviour {
 		{
 			if( _percent < 1f )
 			{
-				twinUpdate();
+				tweenUpdate();
 			}
 			else
 			{
-				twinComplete();
+				tweenComplete();
 			}
 		}
 		else
 		{
 			if( _percent > 0 )
 			{
-				twinUpdate();
+				tweenUpdate();
 			}
 			else
 			{
-				twinComplete();
+				tweenComplete();
 			}
 		}
 	}
 	
-	private void twinUpdate()
+	private void tweenUpdate()
 	{
 		//twin update
-		twinApply();
-		twinPercentUpdate();
+		tweenApply();
+		tweenPercentUpdate();
 	}
 	
-	private void twinApply()
+	private void tweenApply()
 	{
 		_color.a = Mathf.Lerp(0f, 0.7f, _percent );
 		_image.color = _color;
 	}
 	
-	private void twinPercentUpdate()
+	private void tweenPercentUpdate()
 	{
 		_time += Time.deltaTime;
 		if( _isReverse )
@@ -89,7 +89,7 @@ public class AlertTween : MonoBehaviour {
 		}
 	}
 	
-	private void twinComplete()
+	private void tweenComplete()
 	{
 		//set max or min value
 		if( _percent >= 0.5f )
@@ -101,11 +101,11 @@ public class AlertTween : MonoBehaviour {
 			_percent = 0;
 		}
 
-		twinApply();
-		twinLoop();
+		tweenApply();
+		tweenLoop();
 	}
 	
-	private void twinLoop()
+	private void tweenLoop()
 	{
 		_isReverse = !_isReverse;
 		_time = 0;

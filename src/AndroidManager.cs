@@ -65,11 +65,11 @@ public class AndroidManager {
 		// Falls back to "none" when the plugin returns null or empty; GameManager treats "none" as
 		// having no country.
 		string code = "none";
-		using (AndroidJavaClass fbClass = new AndroidJavaClass("com.velrovo.plugins.Plugins")) {
-			using (AndroidJavaObject fb = fbClass.CallStatic<AndroidJavaObject>("Instance")) {
-				string temp = fb.Call<string>("GetNationalCode");
-				if (!string.IsNullOrEmpty(temp))
-					code = temp;
+		using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.velrovo.plugins.Plugins")) {
+			using (AndroidJavaObject plugin = pluginClass.CallStatic<AndroidJavaObject>("Instance")) {
+				string result = plugin.Call<string>("GetNationalCode");
+				if (!string.IsNullOrEmpty(result))
+					code = result;
 			}
 		}
 
@@ -78,11 +78,11 @@ public class AndroidManager {
 	public string getLanguageCode() {
 		// Falls back to English when the plugin gives no language.
 		string lang = "en";
-		using (AndroidJavaClass fbClass = new AndroidJavaClass("com.velrovo.plugins.Plugins")) {
-			using(AndroidJavaObject fb = fbClass.CallStatic<AndroidJavaObject>("Instance")) {
-				string temp = fb.Call<string>("GetLanguageCode");
-				if(!string.IsNullOrEmpty(temp))
-					lang = temp;
+		using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.velrovo.plugins.Plugins")) {
+			using(AndroidJavaObject plugin = pluginClass.CallStatic<AndroidJavaObject>("Instance")) {
+				string result = plugin.Call<string>("GetLanguageCode");
+				if(!string.IsNullOrEmpty(result))
+					lang = result;
 			}
 		}
 		return lang;
@@ -90,10 +90,10 @@ public class AndroidManager {
 
 	public string getUUID() {
 		string id = string.Empty;
-		using (AndroidJavaClass fbClass = new AndroidJavaClass("com.velrovo.plugins.Reward")) {
-			string temp = fbClass.CallStatic<string>("getDeviceUuid", new object[]{ jo });
-			if (!string.IsNullOrEmpty(temp)) {
-				id = temp;
+		using (AndroidJavaClass rewardClass = new AndroidJavaClass("com.velrovo.plugins.Reward")) {
+			string result = rewardClass.CallStatic<string>("getDeviceUuid", new object[]{ jo });
+			if (!string.IsNullOrEmpty(result)) {
+				id = result;
 			}
 		}
 		
@@ -103,11 +103,11 @@ public class AndroidManager {
 	public string getVersionName() {
 		// Falls back to "1.0.0" when the plugin gives no version name.
 		string ver = "1.0.0";
-		using (AndroidJavaClass fbClass = new AndroidJavaClass("com.velrovo.plugins.Plugins")) {
-			using (AndroidJavaObject fb = fbClass.CallStatic<AndroidJavaObject>("Instance")) {
-				string temp = fb.Call<string>("getVersionName");
-				if(!string.IsNullOrEmpty(temp))
-					ver = temp;
+		using (AndroidJavaClass pluginClass = new AndroidJavaClass("com.velrovo.plugins.Plugins")) {
+			using (AndroidJavaObject plugin = pluginClass.CallStatic<AndroidJavaObject>("Instance")) {
+				string result = plugin.Call<string>("getVersionName");
+				if(!string.IsNullOrEmpty(result))
+					ver = result;
 			}
 		}
 		return ver;

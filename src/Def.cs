@@ -133,7 +133,7 @@ public class Def : MonoBehaviour {
 	public const string POPUP_SETTING_TIZEN = "SettingPopup_Tizen";
 	public const string POPUP_BETTING = "BettingPopup";
 	public const string POPUP_MULTI_START = "MultiStartPopup";
-	public const string POPUP_MULTO_START_KOR = "KorMultiStartPopup";
+	public const string POPUP_MULTI_START_KOR = "KorMultiStartPopup";
 	public const string POPUP_CONTINUE = "ContinuePopup";
 	public const string POPUP_ALERT = "AlertPopup";
 	public const string POPUP_CHOICE = "ChoicePopup";
@@ -152,7 +152,7 @@ public class Def : MonoBehaviour {
 	/// </summary>
 	public const int MAX_STAGE = 1000;
 
-	public const float INTERSTIAL_DELAY = 0.4f;
+	public const float INTERSTITIAL_DELAY = 0.4f;
 
 	//구글 플레이 게임 및 업적 아이디들.
 	public const string ACHI_STAR_600 = "YOUR_ACHIEVEMENT_ID_STAR_600";

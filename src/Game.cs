@@ -370,24 +370,24 @@ public class Game : MonoBehaviour
         }
 
         GameManager.Instance._receiveVector.Clear();
-        float size = _ball._size * 0.5f;
+        float ballRadius = _ball._size * 0.5f;
         // The bytes after the header are (x, z) float pairs, 8 bytes each; y is set to half the
         // ball size so the path sits on the lane. A trailing fragment shorter than 8 bytes is
         // ignored.
         while (offset + 8 <= data.Length)
         {
-            Vector3 v = Vector3.zero;
+            Vector3 point = Vector3.zero;
 
             float x = System.BitConverter.ToSingle(data, offset);
             offset += 4;
-            v.x = x;
-            v.y = size;
+            point.x = x;
+            point.y = ballRadius;
 
             float z = System.BitConverter.ToSingle(data, offset);
             offset += 4;
-            v.z = z;
+            point.z = z;
 
-            GameManager.Instance._receiveVector.Add(v);
+            GameManager.Instance._receiveVector.Add(point);
         }
         _ball.replay(GameManager.Instance._receiveVector);
     }
@@ -713,11 +713,11 @@ public class Game : MonoBehaviour
         if (currentFrame >= currentMaxFrame)
         {
             int myScore = getTotalScore(1);
-            int opptScore = getTotalScore(2);
+            int enemyScore = getTotalScore(2);
             
-            if(myScore > opptScore)
+            if(myScore > enemyScore)
                 GameManager.Instance.isWin = 1; // 승리
-            else if(myScore < opptScore)
+            else if(myScore < enemyScore)
                 GameManager.Instance.isWin = -1; // 패배
             else
                 GameManager.Instance.isWin = 0; // 무승부
@@ -950,13 +950,13 @@ public class Game : MonoBehaviour
 
         SPLIT_TYPE type = SPLIT_TYPE.ERROR;
 
-        bool isOver = false;
+        bool isFullRack = false;
 
-        List<Score> _currentScore = (currentPlayer == 1 ? _myScore : _enemyScore);
+        List<Score> currentScore = (currentPlayer == 1 ? _myScore : _enemyScore);
 
         // A gutter ball that knocked nothing returns early; it ends the strike chain, and no spare
         // chain is updated for that throw.
-        if (_ball._isGutter == true && _currentScore[_currentScore.Count - 1].pinCount == 0)    // 거터
+        if (_ball._isGutter == true && currentScore[currentScore.Count - 1].pinCount == 0)    // 거터
         {
             if (currentPlayer == 1)
                 _myStrikeChains = 0;
@@ -966,30 +966,30 @@ public class Game : MonoBehaviour
             return;
         }
 
-        // isOver is true when this throw faced a full rack: the first round of a frame, a throw
+        // isFullRack is true when this throw faced a full rack: the first round of a frame, a throw
         // after a strike, or the third round after a spare. Only then does a clear count as a
         // strike; otherwise a clear is a spare.
-        if (_currentScore[_currentScore.Count - 1].round == 0)
+        if (currentScore[currentScore.Count - 1].round == 0)
         {
-            isOver = true;
+            isFullRack = true;
         }
-        else if (_currentScore[_currentScore.Count - 2].pinCount == 10)
+        else if (currentScore[currentScore.Count - 2].pinCount == 10)
         {
-            isOver = true;
+            isFullRack = true;
         }
-        else if (_currentScore[_currentScore.Count - 1].round == 2 && (_currentScore[_currentScore.Count - 2].pinCount != 0 && (_currentScore[_currentScore.Count - 2].pinCount + _currentScore[_currentScore.Count - 3].pinCount) == 10))
+        else if (currentScore[currentScore.Count - 1].round == 2 && (currentScore[currentScore.Count - 2].pinCount != 0 && (currentScore[currentScore.Count - 2].pinCount + currentScore[currentScore.Count - 3].pinCount) == 10))
         {
-            isOver = true;
+            isFullRack = true;
         }
 
-        if (isOver)
+        if (isFullRack)
         {
             if (pinBitmask == 0)
             {
-                int v = 0;
+                int strikeChain = 0;
                 if (currentPlayer == 1)
                 {
-                    v = ++_myStrikeChains;
+                    strikeChain = ++_myStrikeChains;
                     _myStrikeCount++;
 
                     if (GameManager.Instance.gameMode == GameManager.GameModeType.STAGE)
@@ -1003,20 +1003,20 @@ public class Game : MonoBehaviour
                 }
                 else
                 {
-                    v = ++_enemyStrikeChains;
+                    strikeChain = ++_enemyStrikeChains;
                     _enemyStrikeCount++;
                 }
 
                 // The perfect-game count is defaultMaxFrame + 2 plus three more strikes for each
                 // continued frame; e.g. with 5 default frames and one continue, 5 + 2 + 3 = 10
                 // strikes in a row.
-                if (v == (this.defaultMaxFrame + 2 + ((this.currentMaxFrame - this.defaultMaxFrame) * 3)))
+                if (strikeChain == (this.defaultMaxFrame + 2 + ((this.currentMaxFrame - this.defaultMaxFrame) * 3)))
                 {
                     type = SPLIT_TYPE.PERFECT_GAME;
                 }
                 else
                 {
-                    switch (v)
+                    switch (strikeChain)
                     {
                         case 1:
                             type = SPLIT_TYPE.STRIKE;
@@ -1113,10 +1113,10 @@ public class Game : MonoBehaviour
         }
         else if (pinBitmask == 0)
         {
-            int v = 0;
+            int spareChain = 0;
             if (currentPlayer == 1)
             {
-                v = ++_mySpareChains;
+                spareChain = ++_mySpareChains;
 
                 if (GameManager.Instance.gameMode == GameManager.GameModeType.STAGE)
                 {
@@ -1129,12 +1129,12 @@ public class Game : MonoBehaviour
             }
             else
             {
-                v = ++_enemySpareChains;
+                spareChain = ++_enemySpareChains;
             }
 
             // ALL_SPARE needs as many spares in a row as currentMaxFrame. _mySpareChains and
             // _enemySpareChains are only ever increased here, never reset.
-            if (v == this.currentMaxFrame)
+            if (spareChain == this.currentMaxFrame)
                 type = SPLIT_TYPE.ALL_SPARE;
             else
             {
@@ -1348,7 +1348,7 @@ public class Game : MonoBehaviour
     {
         int totalScore = 0;
 
-        int bonus = 0; // 100진적용
+        int hundreds = 0; // 100진적용
         for (int i = 0; i < _myScore.Count; i++)
         {
             totalScore = _myScore[i].pinCount;
@@ -1357,11 +1357,11 @@ public class Game : MonoBehaviour
             // accumulated hundreds.
             if (_myScore[i].pinCount >= 100)
             {
-                bonus++;
+                hundreds++;
                 totalScore -= 100;
             }
 
-            totalScore += bonus * 100;
+            totalScore += hundreds * 100;
         }
 
         return totalScore;
@@ -1380,12 +1380,12 @@ public class Game : MonoBehaviour
         // The packet is 8 bytes per path point, plus 50 bytes of pin info and 2 leading bytes: a
         // message id and the item flags. For example, 20 points gives 160 + 50 + 2 = 212 bytes.
         // The receiver sees it without the id byte, starting at the flags.
-        int pointSize = GameManager.Instance._sendVector.Count * 8;
-        pointSize += 10 * 4 + 10;
+        int packetSize = GameManager.Instance._sendVector.Count * 8;
+        packetSize += 10 * 4 + 10;
 
-        pointSize += 2; // 아이템 정보 라운드 밀림
+        packetSize += 2; // 아이템 정보 라운드 밀림
 
-        byte[] data = new byte[pointSize];
+        byte[] data = new byte[packetSize];
         // Writing starts at offset 2 because data[0] is the message id and data[1] is the flags
         // byte.
         int offset = 2;
@@ -1419,11 +1419,11 @@ public class Game : MonoBehaviour
 
         for (int i = 0; i < GameManager.Instance._sendVector.Count; i++)
         {
-            byte[] xx = System.BitConverter.GetBytes(GameManager.Instance._sendVector[i].x);
-            System.Array.Copy(xx, 0, data, offset, 4);
+            byte[] xBytes = System.BitConverter.GetBytes(GameManager.Instance._sendVector[i].x);
+            System.Array.Copy(xBytes, 0, data, offset, 4);
             offset += 4;
-            byte[] zz = System.BitConverter.GetBytes(GameManager.Instance._sendVector[i].z);
-            System.Array.Copy(zz, 0, data, offset, 4);
+            byte[] zBytes = System.BitConverter.GetBytes(GameManager.Instance._sendVector[i].z);
+            System.Array.Copy(zBytes, 0, data, offset, 4);
             offset += 4;
         }
 
@@ -1587,14 +1587,14 @@ public class Game : MonoBehaviour
         fileStream.Close();
         reader = null;
 
-        long tempChecksum = 0;
+        long computedChecksum = 0;
         for (int i = 0; i < buffer.Length; i++)
         {
-            tempChecksum += buffer[i];
+            computedChecksum += buffer[i];
         }
 
         // A checksum mismatch is only logged; loading goes on with the data.
-        if (checksum != tempChecksum)
+        if (checksum != computedChecksum)
         {
             Debug.LogError("data invalied");
         }

@@ -239,17 +239,17 @@ public class GameManager : MonoBehaviour {
 				data[0] = 0;
 				data[1] = 0;
 			} else {
-				byte[] bData = System.Text.Encoding.UTF8.GetBytes(Instance.myNational);
+				byte[] nationalBytes = System.Text.Encoding.UTF8.GetBytes(Instance.myNational);
 				// Copies exactly 2 bytes, so the country code must encode to at least 2 UTF-8
 				// bytes.
-				System.Array.Copy(bData, 0, data, 0, 2);
+				System.Array.Copy(nationalBytes, 0, data, 0, 2);
 			}
 
-			byte[] temp = System.BitConverter.GetBytes(PlayerInfo.Instance.win);
-			System.Array.Copy (temp, 0, data, 2, 4);
+			byte[] countBytes = System.BitConverter.GetBytes(PlayerInfo.Instance.win);
+			System.Array.Copy (countBytes, 0, data, 2, 4);
 
-			temp = System.BitConverter.GetBytes(PlayerInfo.Instance.totalPlay);
-			System.Array.Copy (temp, 0, data, 6, 4);
+			countBytes = System.BitConverter.GetBytes(PlayerInfo.Instance.totalPlay);
+			System.Array.Copy (countBytes, 0, data, 6, 4);
 
 			// ball inpo
 			data[10] = (byte)PlayerInfo.Instance.equipBall;

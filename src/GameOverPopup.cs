@@ -87,19 +87,19 @@ public class GameoverPopup : UIScreen
             }
         }
 
-        bool _isReviewShow = false;
+        bool isReviewShow = false;
         // A count above 1 needs 3 plays and a count of 1 needs 10; once it reaches 0 the prompt
         // never shows.
         if (PlayerInfo.Instance.reviewVisibleCount > 1 && PlayerInfo.Instance.reviewGamePlayCount >= 3)
         {
-            _isReviewShow = true;
+            isReviewShow = true;
         }
         else if (PlayerInfo.Instance.reviewVisibleCount > 0 && PlayerInfo.Instance.reviewGamePlayCount >= 10)
         {
-            _isReviewShow = true;
+            isReviewShow = true;
         }
         
-        if (_isReviewShow && isClear)
+        if (isReviewShow && isClear)
         {
             _reviewPopup.SetActive(true);
             _txtReview.text = XmlLocalization.GetValue(27);

@@ -22,7 +22,7 @@ public class MessageButton : MonoBehaviour
 		}
 		else
 		{
-			StartCoroutine(reactiveButton());
+			StartCoroutine(reactivateButton());
 		}
 	}
 
@@ -31,10 +31,10 @@ public class MessageButton : MonoBehaviour
 		this.GetComponent<Button>().interactable = false;
 		_manager.createMessageBox(_messageType);
 		_lastMessagingTime = Time.time;
-		StartCoroutine(reactiveButton());
+		StartCoroutine(reactivateButton());
 	}
 
-	private IEnumerator reactiveButton()
+	private IEnumerator reactivateButton()
 	{
 		yield return new WaitForSeconds(_lastMessagingTime + 10.0f - Time.time);
 		this.GetComponent<Button>().interactable = true;

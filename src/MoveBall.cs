@@ -27,7 +27,7 @@ public class MoveBall : MonoBehaviour {
 	private Vector3 _position;
 	private Vector3 _velocity = Vector3.zero;
 	private Vector3 _velocity_twin = Vector3.zero;
-	private Vector3 _vectorNormalize;
+	private Vector3 _heading;
 	private float _lastVelocityZ;
 	public Rigidbody _twinBall;
 
@@ -125,7 +125,7 @@ public class MoveBall : MonoBehaviour {
 		_twinBall.velocity = Vector3.zero;
 		_rBody.isKinematic = true;
 		_twinBall.isKinematic = true;
-		_vectorNormalize = Vector3.zero;
+		_heading = Vector3.zero;
 		_isPinSoundAble = true;
 		// Stops printFoot, a pending speed-down and the pre-throw animation, so none of them run
 		// into the next throw.
@@ -305,23 +305,23 @@ public class MoveBall : MonoBehaviour {
 			// once _count reaches that plus 2 the path is done and the ball coasts along its last
 			// heading.
 			if (this._count >= (this._list.Count - 6) / 4 + 2) {
-				this._rBody.MovePosition(this.transform.localPosition + (this._vectorNormalize * this._speed * Time.deltaTime));
+				this._rBody.MovePosition(this.transform.localPosition + (this._heading * this._speed * Time.deltaTime));
 			} else {
 				if (this._count == 0) {
-					Vector3[] vectorArray = new Vector3[] { this._list[0], this._list[1], this._list[2] };
-					base.gameObject.transform.localPosition = Bezier.GetPosition(vectorArray, vectorArray.Length - 1, this._time / COMPUTER_SPLIT_TIME);
+					Vector3[] headPoints = new Vector3[] { this._list[0], this._list[1], this._list[2] };
+					base.gameObject.transform.localPosition = Bezier.GetPosition(headPoints, headPoints.Length - 1, this._time / COMPUTER_SPLIT_TIME);
 				} else if (this._count < ((this._list.Count - 6) / 4) + 1) {
-					Vector3[] vectorArray2 = new Vector3[] { this._list[((this._count - 1) * 4) + 3], this._list[((this._count - 1) * 4) + 4], this._list[((this._count - 1) * 4) + 5], this._list[((this._count - 1) * 4) + 6] };
-					base.gameObject.transform.localPosition = Bezier.GetPosition(vectorArray2, vectorArray2.Length - 1, this._time / COMPUTER_SPLIT_TIME);
+					Vector3[] middlePoints = new Vector3[] { this._list[((this._count - 1) * 4) + 3], this._list[((this._count - 1) * 4) + 4], this._list[((this._count - 1) * 4) + 5], this._list[((this._count - 1) * 4) + 6] };
+					base.gameObject.transform.localPosition = Bezier.GetPosition(middlePoints, middlePoints.Length - 1, this._time / COMPUTER_SPLIT_TIME);
 				} else {
-					Vector3[] vectorArray3 = new Vector3[] { this._list[this._list.Count - 3], this._list[this._list.Count - 2], this._list[this._list.Count - 1] };
-					this._rBody.MovePosition(Bezier.GetPosition(vectorArray3, vectorArray3.Length - 1, this._time / COMPUTER_SPLIT_TIME));
+					Vector3[] tailPoints = new Vector3[] { this._list[this._list.Count - 3], this._list[this._list.Count - 2], this._list[this._list.Count - 1] };
+					this._rBody.MovePosition(Bezier.GetPosition(tailPoints, tailPoints.Length - 1, this._time / COMPUTER_SPLIT_TIME));
 				}
 				if (transform.position.z != this._position.z)
 				{
 					// This heading is what the coast step above uses. It only updates when z
 					// changed, so a frame without forward motion never normalizes a zero vector.
-					_vectorNormalize = Vector3.Normalize(transform.position - this._position);
+					_heading = Vector3.Normalize(transform.position - this._position);
 				}
 				this._position = transform.localPosition;
 			}
@@ -407,25 +407,25 @@ public class MoveBall : MonoBehaviour {
 	
 	/// <summary>
 	/// Builds head (3), middles (4 each), tail (3) to match the segment indexing in FixedUpdate. It
-	/// reads position[0..2], so the route needs at least 3 points. With 4 route points the list
+	/// reads route[0..2], so the route needs at least 3 points. With 4 route points the list
 	/// holds 3 + 4 + 3 = 10 entries, giving one middle segment.
 	/// </summary>
-	void setBezierPoints(List<Vector3> position) {
+	void setBezierPoints(List<Vector3> route) {
 		_list.Clear();
-		_list.Add(position[0]);
-		Vector3[] controlPositions = getControlPosition(position[1], position[0], position[2]);
+		_list.Add(route[0]);
+		Vector3[] controlPositions = getControlPosition(route[1], route[0], route[2]);
 		_list.Add(controlPositions[0]);
-		_list.Add(position[1]);
-		for (int i = 1; i < position.Count - 2; i++) {
-			_list.Add(position[i]);
+		_list.Add(route[1]);
+		for (int i = 1; i < route.Count - 2; i++) {
+			_list.Add(route[i]);
 			_list.Add(controlPositions[1]);
-			controlPositions = getControlPosition(position[i + 1], position[i], position[i + 2]);
+			controlPositions = getControlPosition(route[i + 1], route[i], route[i + 2]);
 			_list.Add(controlPositions[0]);
-			_list.Add(position[i + 1]);
+			_list.Add(route[i + 1]);
 		}
-		_list.Add(position[position.Count - 2]);
+		_list.Add(route[route.Count - 2]);
 		_list.Add(controlPositions[1]);
-		_list.Add(position[position.Count - 1]);
+		_list.Add(route[route.Count - 1]);
 	}
 	
 	/// <summary>
@@ -440,15 +440,15 @@ public class MoveBall : MonoBehaviour {
 		float b = Vector3.Distance(current, backward);
 		float prev = a/(a+b);
 		float next = b/(a+b);
-		Vector3 variable = backward - forward; 
+		Vector3 tangent = backward - forward; 
 		
-		float fx = current.x - (prev * variable.x * control);
-		float fy = current.y - (prev * variable.y * control);
-		float fz = current.z - (prev * variable.z * control);
+		float fx = current.x - (prev * tangent.x * control);
+		float fy = current.y - (prev * tangent.y * control);
+		float fz = current.z - (prev * tangent.z * control);
 		
-		float lx = current.x + (next * variable.x * control);
-		float ly = current.y + (next * variable.y * control);
-		float lz = current.z + (next * variable.z * control);
+		float lx = current.x + (next * tangent.x * control);
+		float ly = current.y + (next * tangent.y * control);
+		float lz = current.z + (next * tangent.z * control);
 		
 		positions[0] = new Vector3(fx, fy, fz);
 		positions[1] = new Vector3(lx, ly, lz);

@@ -41,7 +41,7 @@ public class MultiInfoDataManager : MonoBehaviour
 
 		_myNetworkStatus.sprite = _sprNetworkOk;
 		_enemyNetworkStatus.sprite = _sprNetworkOk;
-		StartCoroutine(checkNewworkStatus());
+		StartCoroutine(checkNetworkStatus());
 	}
 
 	void OnDisable()
@@ -49,7 +49,7 @@ public class MultiInfoDataManager : MonoBehaviour
 		StopAllCoroutines();
 	}
 
-	private IEnumerator checkNewworkStatus()
+	private IEnumerator checkNetworkStatus()
 	{
 		while(true)
 		{

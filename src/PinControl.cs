@@ -29,7 +29,7 @@ public class PinControl : MonoBehaviour {
 	//핀 정리
 	public int organizationPin(out int clearCount) //Count는 보너스에서 사용
 	{
-		int byte_pins = 0;
+		int standingPins = 0;
 		clearCount = 0;
 		int count = getFirstPinNum();
 		for(int i=0; i<_pins.Length; ++i)  //처음 핀 셋팅하는 부분
@@ -50,12 +50,12 @@ public class PinControl : MonoBehaviour {
 			{
 				_pins[i].reset(_defaultPosition[i]);
 				// The returned mask holds the standing pins, not the cleared ones.
-				byte_pins = byte_pins | (1<<count);
+				standingPins = standingPins | (1<<count);
 			}
 			count++;
 		}
 		
-		return byte_pins;
+		return standingPins;
 	}
 	
 	//핀 첫번째 숫지 계산

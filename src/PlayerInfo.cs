@@ -65,7 +65,7 @@ public class PlayerInfo : MonoBehaviour
 	const string KEY_CLEAR_LEVEL = "clear_level";
 	const string KEY_CLEAR_GRADE = "clear_grade";
 	const string KEY_CLEAR_BONUS_LEVEL = "clear_bonus_level";
-	const string KEY_BONUS_REAWRD_LEVEL = "bonus_reward_level";
+	const string KEY_BONUS_REWARD_LEVEL = "bonus_reward_level";
 	const string KEY_BEST_SCORE = "best_score";
 
 	const string KEY_FIRST_INGAME = "first_ingame";
@@ -552,12 +552,12 @@ public class PlayerInfo : MonoBehaviour
 	{
 		get{
 			int sum = 0;
-			int tmp = 0;
+			int grade = 0;
 			for(int i=0; i<1000; ++i)
 			{
-				tmp = getClearGrade(i + 1);
-				if(tmp > 3)tmp = 3;
-				sum += tmp;
+				grade = getClearGrade(i + 1);
+				if(grade > 3)grade = 3;
+				sum += grade;
 			}
 
 			return sum;
@@ -1073,15 +1073,15 @@ public class PlayerInfo : MonoBehaviour
 	public void checkAchievements()
 	{
 		// Computed once, since totalStar walks all 1000 stages.
-		int tmpStar = totalStar;
+		int starCount = totalStar;
 
-		if(tmpStar >= 600 && !achi_star_600){
+		if(starCount >= 600 && !achi_star_600){
 			Adapter.Instance.send(MESSAGE.ACHI_UNLOCK, "ACHIEVEMENT_ID_STAR_600");
 		}
-		if(tmpStar >= 900 && !achi_star_900){
+		if(starCount >= 900 && !achi_star_900){
 			Adapter.Instance.send(MESSAGE.ACHI_UNLOCK, "ACHIEVEMENT_ID_STAR_900");
 		}
-		if(tmpStar >= 1200 && !achi_star_1200){
+		if(starCount >= 1200 && !achi_star_1200){
 			Adapter.Instance.send(MESSAGE.ACHI_UNLOCK, "ACHIEVEMENT_ID_STAR_1200");
 		}
 		if(Gold >= 100000000 && !achi_chip_100m){
@@ -1100,22 +1100,22 @@ public class PlayerInfo : MonoBehaviour
 
 		// Step progress is sent as the combined multiplayer and stage total on every call while
 		// the flag is unset, rather than only on a change.
-		int tmpValue = multiStrikeCount + stageStrikeCount;
+		int stepCount = multiStrikeCount + stageStrikeCount;
 		if(!achi_strike_1000)
 		{
-			Adapter.Instance.send(MESSAGE.ACHI_STEP, "ACHIEVEMENT_ID_STRIKE_1000", tmpValue);
+			Adapter.Instance.send(MESSAGE.ACHI_STEP, "ACHIEVEMENT_ID_STRIKE_1000", stepCount);
 		}
 
-		tmpValue = multiSpareCount + stageSpareCount;
+		stepCount = multiSpareCount + stageSpareCount;
 		if(!achi_spare_1000)
 		{
-			Adapter.Instance.send(MESSAGE.ACHI_STEP, "ACHIEVEMENT_ID_SPARE_1000", tmpValue);
+			Adapter.Instance.send(MESSAGE.ACHI_STEP, "ACHIEVEMENT_ID_SPARE_1000", stepCount);
 		}
 
-		tmpValue = multiPerfectCount + stagePerfectCount;
+		stepCount = multiPerfectCount + stagePerfectCount;
 		if(!achi_perfect_1000)
 		{
-			Adapter.Instance.send(MESSAGE.ACHI_STEP, "ACHIEVEMENT_ID_PERFECT_1000", tmpValue);
+			Adapter.Instance.send(MESSAGE.ACHI_STEP, "ACHIEVEMENT_ID_PERFECT_1000", stepCount);
 		}
 	}
 	
@@ -1275,7 +1275,7 @@ public class PlayerInfo : MonoBehaviour
 
 		data[KEY_CLEAR_LEVEL] = clearLevel;
 		data[KEY_CLEAR_BONUS_LEVEL] = clearBonusLevel;
-		data[KEY_BONUS_REAWRD_LEVEL] = bonusRewardLevel;
+		data[KEY_BONUS_REWARD_LEVEL] = bonusRewardLevel;
 		data[KEY_CLEAR_GRADE] = getClearGradeSaveData();
 		data[KEY_BEST_SCORE] = getBestScoreSaveData();
 
@@ -1372,7 +1372,7 @@ public class PlayerInfo : MonoBehaviour
 
 		_clearLevel = jsonData.Keys.Contains(KEY_CLEAR_LEVEL) ? (int)jsonData[KEY_CLEAR_LEVEL] : 0;
 		_clearBonusLevel = jsonData.Keys.Contains(KEY_CLEAR_BONUS_LEVEL) ? (int)jsonData[KEY_CLEAR_BONUS_LEVEL] : 0;
-		_bonusRewardLevel = jsonData.Keys.Contains(KEY_BONUS_REAWRD_LEVEL) ? (int)jsonData[KEY_BONUS_REAWRD_LEVEL] : 0;
+		_bonusRewardLevel = jsonData.Keys.Contains(KEY_BONUS_REWARD_LEVEL) ? (int)jsonData[KEY_BONUS_REWARD_LEVEL] : 0;
 		parseClearGradeSaveData(jsonData.Keys.Contains(KEY_CLEAR_GRADE) ? (string)jsonData[KEY_CLEAR_GRADE] : string.Empty);
 		parseBestScoreSaveData(jsonData.Keys.Contains(KEY_BEST_SCORE) ? (string)jsonData[KEY_BEST_SCORE] : string.Empty);
 

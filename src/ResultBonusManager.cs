@@ -136,7 +136,7 @@ public class ResultBonusManager : MonoBehaviour
     {
         yield return new WaitForSeconds(1f);
 
-        int num = 0;
+        int currentNum = 0;
         float time = 0f;
         float percent = 0f;
 
@@ -148,12 +148,12 @@ public class ResultBonusManager : MonoBehaviour
             // The int cast truncates, so the exact target appears only once percent is held at 1.
             if (percent > 1) percent = 1;
 
-            num = (int)Mathf.Lerp(0, targetNum, percent);
+            currentNum = (int)Mathf.Lerp(0, targetNum, percent);
 
-            _numX00.text = string.Format("{0:0}", num / 100);
-            _num0X0.text = string.Format("{0:0}", num % 100 / 10);
-            _num00X.text = string.Format("{0:0}", num % 10);
-            _diamondCount.text = string.Format("{0:0}", num / 10);
+            _numX00.text = string.Format("{0:0}", currentNum / 100);
+            _num0X0.text = string.Format("{0:0}", currentNum % 100 / 10);
+            _num00X.text = string.Format("{0:0}", currentNum % 10);
+            _diamondCount.text = string.Format("{0:0}", currentNum / 10);
 
             // The break comes after the texts are written, so the final frame always shows the
             // full total.

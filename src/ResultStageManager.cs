@@ -48,11 +48,11 @@ public class ResultStageManager : MonoBehaviour
         }
 
         // Level and score are read before any PlayerInfo updates below change them.
-        int _totalScore = Game.Instance.getTotalScore(1);
+        int totalScore = Game.Instance.getTotalScore(1);
         int _currentLevel = PlayerInfo.Instance.level;
 
         //High Game
-        _highGame.enabled = PlayerInfo.Instance.setBestScore(_currentLevel, _totalScore);
+        _highGame.enabled = PlayerInfo.Instance.setBestScore(_currentLevel, totalScore);
 
         //Grade
         if (Game.Instance.isPerfectGame(1))
@@ -64,18 +64,18 @@ public class ResultStageManager : MonoBehaviour
             PlayerInfo.Instance.stagePerfectCount++;
 
         }
-        else if (_totalScore >= GameManager.Instance.stageScore3)
+        else if (totalScore >= GameManager.Instance.stageScore3)
         {
             // Thresholds are checked from highest to lowest, so stageScore3 must be at least
             // stageScore2, which must be at least stageScore1. Grade 4 means perfect and wins over
             // any score.
             _grade = 3;
         }
-        else if (_totalScore >= GameManager.Instance.stageScore2)
+        else if (totalScore >= GameManager.Instance.stageScore2)
         {
             _grade = 2;
         }
-        else if (_totalScore >= GameManager.Instance.stageScore1)
+        else if (totalScore >= GameManager.Instance.stageScore1)
         {
             _grade = 1;
         }
@@ -161,7 +161,7 @@ public class ResultStageManager : MonoBehaviour
         setStarAnimation();
 
         //totalScore
-        this._totalScore.text = _totalScore.ToString();
+        this._totalScore.text = totalScore.ToString();
         if (_grade > 0)
             this._totalScore.color = _clearTotalScoreColor;
         else

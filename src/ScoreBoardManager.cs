@@ -49,59 +49,59 @@ public class ScoreBoardManager : MonoBehaviour
 			// room for a third ball. Prefabs alternate by index parity.
 			if (i < Game.Instance.defaultMaxFrame - 1)
 			{
-				GameObject _tmpObj = null;
+				GameObject frameBox = null;
 				if (i % 2 == 0)
 				{
-					_tmpObj = Instantiate(_frameBox_1);
+					frameBox = Instantiate(_frameBox_1);
 				}
 				else
 				{
-					_tmpObj = Instantiate(_frameBox_2);
+					frameBox = Instantiate(_frameBox_2);
 				}
 
-				_tmpObj.transform.SetParent(_content.transform);
+				frameBox.transform.SetParent(_content.transform);
 
 				if (_isReverse)
 				{
-					_tmpObj.transform.localPosition = new Vector3(-_positionX, 0, 0);
+					frameBox.transform.localPosition = new Vector3(-_positionX, 0, 0);
 				}
 				else
 				{
-					_tmpObj.transform.localPosition = new Vector3(_positionX, 0, 0);
+					frameBox.transform.localPosition = new Vector3(_positionX, 0, 0);
 				}
 
-				_tmpObj.GetComponent<FrameScoreBox>().setFrameNumber(i + 1);
+				frameBox.GetComponent<FrameScoreBox>().setFrameNumber(i + 1);
 
-				_tmpObj.GetComponent<RectTransform>().localScale = Vector3.one;
-				_frameBoxList.Add(_tmpObj.GetComponent<FrameScoreBox>());
+				frameBox.GetComponent<RectTransform>().localScale = Vector3.one;
+				_frameBoxList.Add(frameBox.GetComponent<FrameScoreBox>());
 				_positionX += SMALL_BOX_SIZE;
 			}
 			else
 			{
-				GameObject _tmpObj = null;
+				GameObject frameBox = null;
 				if (i % 2 == 0)
 				{
-					_tmpObj = Instantiate(_frameBoxLast_1);
+					frameBox = Instantiate(_frameBoxLast_1);
 				}
 				else
 				{
-					_tmpObj = Instantiate(_frameBoxLast_2);
+					frameBox = Instantiate(_frameBoxLast_2);
 				}
-				_tmpObj.transform.SetParent(_content.transform);
+				frameBox.transform.SetParent(_content.transform);
 
 				if (_isReverse)
 				{
-					_tmpObj.transform.localPosition = new Vector3(-_positionX, 0, 0);
+					frameBox.transform.localPosition = new Vector3(-_positionX, 0, 0);
 				}
 				else
 				{
-					_tmpObj.transform.localPosition = new Vector3(_positionX, 0, 0);
+					frameBox.transform.localPosition = new Vector3(_positionX, 0, 0);
 				}
 
-				_tmpObj.GetComponent<FrameScoreBox>().setFrameNumber(i + 1);
+				frameBox.GetComponent<FrameScoreBox>().setFrameNumber(i + 1);
 
-				_tmpObj.GetComponent<RectTransform>().localScale = Vector3.one;
-				_frameBoxList.Add(_tmpObj.GetComponent<FrameScoreBox>());
+				frameBox.GetComponent<RectTransform>().localScale = Vector3.one;
+				_frameBoxList.Add(frameBox.GetComponent<FrameScoreBox>());
 				_positionX += BIG_BOX_SIZE;
 			}
 		}
@@ -113,10 +113,10 @@ public class ScoreBoardManager : MonoBehaviour
 		//우에서 좌측으로 진행하는 경우라면
 		if (_isReverse)
 		{
-			float _viewPortWidth = GetComponent<RectTransform>().rect.width;
+			float viewPortWidth = GetComponent<RectTransform>().rect.width;
 			// When reversed, the content is shifted so its right edge lines up with the viewport,
 			// and boxes are re-placed from the right. Frame 1 ends up rightmost.
-			_content.localPosition = new Vector3(-_positionX + _viewPortWidth, 0, 0);
+			_content.localPosition = new Vector3(-_positionX + viewPortWidth, 0, 0);
 
 			float tmpPositionX = 0;
 			for (int i = 0; i < _frameBoxList.Count; i++)
@@ -133,11 +133,11 @@ public class ScoreBoardManager : MonoBehaviour
 				}
 			}
 
-			if(_viewPortWidth > _content.sizeDelta.x)
+			if(viewPortWidth > _content.sizeDelta.x)
 			{
 				// If every box fits, the viewport's left edge is inset so the boxes stay pressed
 				// against the right side.
-				_viewPort.offsetMin = new Vector2(_viewPortWidth - _content.sizeDelta.x, 0);
+				_viewPort.offsetMin = new Vector2(viewPortWidth - _content.sizeDelta.x, 0);
 			}
 		}
 
@@ -235,13 +235,13 @@ public class ScoreBoardManager : MonoBehaviour
 			else
 			{
 				//third round
-				bool isStrike = (score[i - 1].pinCount == 10 || (score[i - 1].pinCount + score[i - 2].pinCount == 10 && score[i - 1].pinCount > 0));
+				bool isFullRack = (score[i - 1].pinCount == 10 || (score[i - 1].pinCount + score[i - 2].pinCount == 10 && score[i - 1].pinCount > 0));
 
-				if (isStrike && score[i].pinCount == 10)
+				if (isFullRack && score[i].pinCount == 10)
 				{
 					_frameBoxList[score[i].frame].setScore3("X");
 				}
-				else if (!isStrike && (score[i - 1].pinCount + score[i].pinCount == 10))
+				else if (!isFullRack && (score[i - 1].pinCount + score[i].pinCount == 10))
 				{
 					_frameBoxList[score[i].frame].setScore3("/");
 				}
@@ -270,45 +270,45 @@ public class ScoreBoardManager : MonoBehaviour
 	/// </summary>
 	public void addFrameBox()
 	{
-		GameObject _tmpObj = null;
+		GameObject frameBox = null;
 		if (_createdFrameCount % 2 == 0)
 		{
-			_tmpObj = Instantiate(_frameBoxLast_1);
+			frameBox = Instantiate(_frameBoxLast_1);
 		}
 		else
 		{
-			_tmpObj = Instantiate(_frameBoxLast_2);
+			frameBox = Instantiate(_frameBoxLast_2);
 		}
-		_tmpObj.transform.SetParent(_content.transform);
-		_tmpObj.transform.localPosition = new Vector3(_positionX, 0, 0);
+		frameBox.transform.SetParent(_content.transform);
+		frameBox.transform.localPosition = new Vector3(_positionX, 0, 0);
 
-		_tmpObj.GetComponent<FrameScoreBox>().setFrameNumber(_createdFrameCount + 1);
+		frameBox.GetComponent<FrameScoreBox>().setFrameNumber(_createdFrameCount + 1);
 
-		_tmpObj.GetComponent<RectTransform>().localScale = Vector3.one;
-		_frameBoxList.Add(_tmpObj.GetComponent<FrameScoreBox>());
+		frameBox.GetComponent<RectTransform>().localScale = Vector3.one;
+		_frameBoxList.Add(frameBox.GetComponent<FrameScoreBox>());
 		_positionX += BIG_BOX_SIZE;
 
 		_createdFrameCount++;
 		_content.sizeDelta = new Vector2(_positionX, 0);
 
-		float _viewPortWidth = GetComponent<RectTransform>().rect.width;
+		float viewPortWidth = GetComponent<RectTransform>().rect.width;
 		// Scrolls so the new box is in view once the content is wider than the viewport.
-		if (_positionX > _viewPortWidth)
+		if (_positionX > viewPortWidth)
 		{
-			_content.localPosition = new Vector3(-(_positionX - _viewPortWidth), 0, 0);
+			_content.localPosition = new Vector3(-(_positionX - viewPortWidth), 0, 0);
 		}
 	}
 
 
 	public void setVisibleFrame(int frame)
 	{
-		float _viewPortWidth = GetComponent<RectTransform>().rect.width;
+		float viewPortWidth = GetComponent<RectTransform>().rect.width;
 		// Keeps two frames beyond the current one visible, capped by the current frame count.
 		int endFrame = frame + 2;
 		if (endFrame > Game.Instance.currentMaxFrame)
 			endFrame = Game.Instance.currentMaxFrame;
 
-		float resultX = _viewPortWidth;
+		float resultX = viewPortWidth;
 		for (int i = 0; i < endFrame; i++)
 		{
 			if (i < Game.Instance.defaultMaxFrame - 1)
@@ -328,7 +328,7 @@ public class ScoreBoardManager : MonoBehaviour
 		if(_isReverse)
 		{
 			// Mirrors the offset when reversed, to match the layout made in reset().
-			resultX = -_positionX + _viewPortWidth - resultX;
+			resultX = -_positionX + viewPortWidth - resultX;
 		}
 
 		if (resultX != _content.anchoredPosition.x)

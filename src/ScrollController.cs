@@ -30,7 +30,7 @@ IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IDragHandler
     private RectTransform _rectTransform;
 	private float _deltaValue;
 	private bool _isDrag;
-	private float _height;
+	private float _rowHeight;
 	private int _maxIndex;
     private int _maxStage;
 
@@ -54,7 +54,7 @@ IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IDragHandler
 	{
 		// Every row is assumed to have the height of the first one, and _indexManager must not be
 		// empty.
-		_height = _indexManager[0].GetComponent<RectTransform>().rect.height;
+		_rowHeight = _indexManager[0].GetComponent<RectTransform>().rect.height;
 	}
 
 	void OnDisable()
@@ -162,13 +162,13 @@ IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IDragHandler
 		{
 			while(_index > 0 && yPos > 0.0f)
 			{
-				yPos -= _height;
+				yPos -= _rowHeight;
 				_index--;
 			}
 			
-			while(_index < _maxIndex && yPos < -_height)
+			while(_index < _maxIndex && yPos < -_rowHeight)
 			{
-				yPos += _height;
+				yPos += _rowHeight;
 				_index++;
 			}
 		}
@@ -176,13 +176,13 @@ IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IDragHandler
 		{
 			while(_index > 0 && yPos < 0.0f)
 			{
-				yPos += _height;
+				yPos += _rowHeight;
 				_index--;
 			}
 			
-			while(_index < _maxIndex && yPos > _height)
+			while(_index < _maxIndex && yPos > _rowHeight)
 			{
-				yPos -= _height;
+				yPos -= _rowHeight;
 				_index++;
 			}
 		}
@@ -295,13 +295,13 @@ IPointerClickHandler, IPointerDownHandler, IPointerUpHandler, IDragHandler
         }
     }
 
-	public void setScroll( int maxStage, int rowCount )
+	public void setScroll( int maxStage, int buttonsPerRow )
 	{
         // Ceiling division for the row count. For example, 1000 stages with 5 per row gives 200
         // rows, and 1001 stages gives 201.
-        int _rowCount = (int)((float)maxStage / (float)rowCount + 0.999f);
+        int totalRows = (int)((float)maxStage / (float)buttonsPerRow + 0.999f);
 		// _maxIndex is the highest first-row index that still fits all reused rows.
-		_maxIndex = _rowCount - _indexManager.Length;
+		_maxIndex = totalRows - _indexManager.Length;
 
 		_maxStage = maxStage;
 		// The map starts one row before the row of the last cleared stage. For example, clearLevel

@@ -49,23 +49,23 @@ public class ShopPopup : UIScreen {
     /// Exactly one tab is highlighted and one panel shown; a value outside 0 to 3 leaves every tab
     /// off and every panel hidden.
     /// </summary>
-    void setTapSprite(int extraValue) {
-        _imgDiamondTap.sprite = (extraValue == 0) ? _sprTapOn : _sprTapOff;
-        _imgDiamondTapIcon.sprite = (extraValue == 0) ? _sprDiamondOn : _sprDiamondOff;
+    void setTapSprite(int tabIndex) {
+        _imgDiamondTap.sprite = (tabIndex == 0) ? _sprTapOn : _sprTapOff;
+        _imgDiamondTapIcon.sprite = (tabIndex == 0) ? _sprDiamondOn : _sprDiamondOff;
 
-        _imgGoldTap.sprite = (extraValue == 1) ? _sprTapOn : _sprTapOff;
-        _imgGoldTapIcon.sprite = (extraValue == 1) ? _sprGoldOn : _sprGoldOff;
+        _imgGoldTap.sprite = (tabIndex == 1) ? _sprTapOn : _sprTapOff;
+        _imgGoldTapIcon.sprite = (tabIndex == 1) ? _sprGoldOn : _sprGoldOff;
 
-        _imgBallTap.sprite = (extraValue == 2) ? _sprTapOn : _sprTapOff;
-        _imgBallTapIcon.sprite = (extraValue == 2) ? _sprBallOn : _sprBallOff;
+        _imgBallTap.sprite = (tabIndex == 2) ? _sprTapOn : _sprTapOff;
+        _imgBallTapIcon.sprite = (tabIndex == 2) ? _sprBallOn : _sprBallOff;
 
-        _imgItemTap.sprite = (extraValue == 3) ? _sprTapOn : _sprTapOff;
-        _imgItemTapIcon.sprite = (extraValue == 3) ? _sprItemOn : _sprItemOff;
+        _imgItemTap.sprite = (tabIndex == 3) ? _sprTapOn : _sprTapOff;
+        _imgItemTapIcon.sprite = (tabIndex == 3) ? _sprItemOn : _sprItemOff;
 
-        _diamondPanel.SetActive(extraValue == 0);
-        _goldPanel.SetActive(extraValue == 1);
-        _ballPanel.SetActive(extraValue == 2);
-        _itemPanel.SetActive(extraValue == 3);
+        _diamondPanel.SetActive(tabIndex == 0);
+        _goldPanel.SetActive(tabIndex == 1);
+        _ballPanel.SetActive(tabIndex == 2);
+        _itemPanel.SetActive(tabIndex == 3);
     }
 
     public void showDiamond() {
