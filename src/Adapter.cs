@@ -239,10 +239,10 @@ public class Adapter : MonoBehaviour {
 			case (int)MESSAGE.MULTI_MESSAGE :
 				// MULTI_MESSAGE and RECEIVE_BALL_TYPE read data[0], so they need at least one
 				// byte.
-				GameManager.Instance._multiMessage.Enqueue ((int)data [0]);
+				GameManager.Instance._multiMessage.Enqueue (data [0]);
 				break;
 			case (int)MESSAGE.RECEIVE_BALL_TYPE :
-				GameManager.Instance.enemyBallType = (int)data[0];
+				GameManager.Instance.enemyBallType = data[0];
 				break;
 			case (int)MESSAGE.RECEIVE_ENEMY_ITEM :
 				// Enemy items apply only while the multiplayer opponent's turn is active and the
@@ -295,8 +295,7 @@ public class Adapter : MonoBehaviour {
 			GameManager.Instance.enemyNational = "none";
 		} else {
 			char[] chars = System.Text.Encoding.UTF8.GetChars (enemyData, 0, 2);
-			string str = new string (chars);
-			GameManager.Instance.enemyNational = str;
+			GameManager.Instance.enemyNational = new string (chars);
 		}
 
 		// Win and play counts are read in this device's byte order, the same order BitConverter

@@ -23,8 +23,7 @@ public class ButtonIndexManager : MonoBehaviour
         _index = index;
 
 		// When reversal is on, odd rows are mirrored left to right so the path zigzags.
-		int num = _isRequireReverse && (_index % 2 != 0) ? 1 : 0;
-		bool isReverse = num == 0 ? false : true;
+		bool isReverse = _isRequireReverse && (_index % 2 != 0);
 
 		if( _guideLine != null )
 		{

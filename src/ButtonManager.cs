@@ -83,15 +83,15 @@ public class ButtonManager : MonoBehaviour
         // clearLevel 2.
         if( number >= 20 )
         {
-            isIncludeBonusLevel = (PlayerInfo.Instance.clearLevel >= number - 10) ? true : false;
+            isIncludeBonusLevel = PlayerInfo.Instance.clearLevel >= number - 10;
         }
         else if( number == 6 || number == 10 )
         {
-            isIncludeBonusLevel = (PlayerInfo.Instance.clearLevel >= number - 4) ? true : false;
+            isIncludeBonusLevel = PlayerInfo.Instance.clearLevel >= number - 4;
         }
 
         // A bonus stage that has already been cleared is shown as a normal stage.
-        bool isBonusPlayLevel = (PlayerInfo.Instance.clearBonusLevel < number) ? true : false;
+        bool isBonusPlayLevel = PlayerInfo.Instance.clearBonusLevel < number;
 
         // A stage counts as a bonus only if a map asset exists under BMap/<number>.
         if ( isIncludeBonusLevel && isBonusPlayLevel && Resources.Load(filePath) != null)

@@ -63,7 +63,7 @@ public class FrameNoticeManager : MonoBehaviour {
 		firstNum = frame / 10;
 		secondNum = frame % 10;
 		
-		_numX0.enabled = (firstNum == 0 ) ? false : true;
+		_numX0.enabled = firstNum != 0;
 		_numX0.sprite = _numSprite[firstNum];
 		_num0X.sprite = _numSprite[secondNum];
 	}

@@ -343,11 +343,11 @@ public class Game : MonoBehaviour
 
         // data[0] is the item flags byte. Its bits match the ones written in sendMultiData: size,
         // gutter blocker, bonus pin, twin ball, ghost ball and skip round.
-        item_SizeUp(!((data[0] >> 0 & 1) == 0));
-        item_gutterBlocker(!((data[0] >> 1 & 1) == 0));
-        item_randomBonusPin(!((data[0] >> 2 & 1) == 0));
-        item_twinBall(!((data[0] >> 3 & 1) == 0));
-        item_ghostBall(!((data[0] >> 4 & 1) == 0));
+        item_SizeUp((data[0] >> 0 & 1) != 0);
+        item_gutterBlocker((data[0] >> 1 & 1) != 0);
+        item_randomBonusPin((data[0] >> 2 & 1) != 0);
+        item_twinBall((data[0] >> 3 & 1) != 0);
+        item_ghostBall((data[0] >> 4 & 1) != 0);
 
         // The header holds 10 pin records, each a 4-byte delay float followed by a 1-byte
         // kinematic flag, for ReplayHeaderSize = 1 + 10*5 = 51 bytes.
@@ -378,14 +378,12 @@ public class Game : MonoBehaviour
         {
             Vector3 point = Vector3.zero;
 
-            float x = System.BitConverter.ToSingle(data, offset);
+            point.x = System.BitConverter.ToSingle(data, offset);
             offset += 4;
-            point.x = x;
             point.y = ballRadius;
 
-            float z = System.BitConverter.ToSingle(data, offset);
+            point.z = System.BitConverter.ToSingle(data, offset);
             offset += 4;
-            point.z = z;
 
             GameManager.Instance._receiveVector.Add(point);
         }
@@ -1168,7 +1166,7 @@ public class Game : MonoBehaviour
     {
         // Returns false when every standing pin is already a bonus pin, including when no pins
         // stand (0 & x == 0), so there is nothing left to mark.
-        return ((pinBitmask & bonusPinBitmask) == pinBitmask) ? false : true;
+        return (pinBitmask & bonusPinBitmask) != pinBitmask;
     }
 
     /// <summary>
@@ -1177,11 +1175,7 @@ public class Game : MonoBehaviour
     /// <returns>비트마스크</returns>
     public int getBonusAblePinBitmask()
     {
-        int bitmask = 0;
-
-        bitmask = pinBitmask & ~bonusPinBitmask;
-
-        return bitmask;
+        return pinBitmask & ~bonusPinBitmask;
     }
 
     /// <summary>
@@ -1506,12 +1500,12 @@ public class Game : MonoBehaviour
             // 3 : twinball
             // 4 : ghostball
 
-            items |= (_ball._size != 1.0f ? (byte)(1 << 0) : (byte)0);
-            items |= (_gutterBlocker.activeSelf ? (byte)(1 << 1) : (byte)0);
-            items |= (bonusPinBitmask != 0 ? (byte)(1 << 2) : (byte)0);
-            items |= (_ball._twinBall.gameObject.activeSelf ? (byte)(1 << 3) : (byte)0);
+            items |= (_ball._size != 1.0f ? 1 << 0 : 0);
+            items |= (_gutterBlocker.activeSelf ? 1 << 1 : 0);
+            items |= (bonusPinBitmask != 0 ? 1 << 2 : 0);
+            items |= (_ball._twinBall.gameObject.activeSelf ? 1 << 3 : 0);
 
-            items |= (_ball.gameObject.layer == LayerMask.NameToLayer("GhostBall") ? (byte)(1 << 4) : (byte)0);
+            items |= (_ball.gameObject.layer == LayerMask.NameToLayer("GhostBall") ? 1 << 4 : 0);
 
             writer.Write(items);
 

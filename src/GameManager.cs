@@ -288,8 +288,7 @@ public class GameManager : MonoBehaviour {
 
 	public bool isRealKorVer {
 		get {
-			bool isKor = myLanguage.Equals("ko") || myNational.Equals("none") || myNational.Equals("kr");
-			return isKor;
+			return myLanguage.Equals("ko") || myNational.Equals("none") || myNational.Equals("kr");
 		}
 	}
 	

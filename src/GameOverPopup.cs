@@ -53,7 +53,7 @@ public class GameoverPopup : UIScreen
         _bottomWithoutNext.SetActive(GameManager.Instance.gameMode != GameManager.GameModeType.STAGE);
 
         // Retry is disabled on bonus stages; next() decides whether to return to a bonus stage.
-        _retryBtn.interactable = GameManager.Instance.isBonusStage ? false : true;
+        _retryBtn.interactable = !GameManager.Instance.isBonusStage;
         if (GameManager.Instance.gameMode != GameManager.GameModeType.STAGE)
         {
             _multiRetry.sprite = _sprRetry;

@@ -33,7 +33,7 @@ public class MessageManager : MonoBehaviour
 		if(_disabledMessageBox.Count == 0)
 		{
 			// 생성
-			go = Instantiate(_messageBox) as GameObject;
+			go = Instantiate(_messageBox);
 			go.GetComponent<MessageBox>().setManager(this);
 			go.GetComponent<MessageBox>().setMessage(type, isMyMessage);
 			go.transform.SetParent(_content.transform);

@@ -720,8 +720,7 @@ public class MoveBall : MonoBehaviour {
 	}
 	
 	void ballControl(TouchPhase phase, int id, float x, float y, float dx, float dy) {
-		Vector3 vector = Input.acceleration;
-        setX(vector.x);
+        setX(Input.acceleration.x);
 	}
 	
 	void setX(float x) {

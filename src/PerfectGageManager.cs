@@ -40,7 +40,7 @@ public class PerfectGageManager : MonoBehaviour
 		{
 			// Icons are centred, e.g. 12 icons at 23 apart run from -126.5 to 126.5.
 			pos.x = i * diff - width * 0.5f;
-			GameObject go = Instantiate(_perfectIcon, _iconParents) as GameObject;
+			GameObject go = Instantiate(_perfectIcon, _iconParents);
 			go.GetComponent<RectTransform>().anchoredPosition = pos;
 			go.transform.localScale = Vector3.one;
 			_iconList.Add(go.GetComponent<Image>());

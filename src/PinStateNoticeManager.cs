@@ -296,9 +296,7 @@ public class PinStateNoticeManager : MonoBehaviour
 
         float time = 0f;
         float percent = 0f;
-        Vector3 scale = Vector3.zero;
         Vector3 originPos = _pinCount.rectTransform.position;
-        Vector2 pos = Vector2.zero;
         Vector3 bounceScale = new Vector3(1.1f,1.1f,1.1f);
         Color color = Color.white;
 

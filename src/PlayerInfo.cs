@@ -324,7 +324,7 @@ public class PlayerInfo : MonoBehaviour
 			// off it and every slot falls back to false.
 			if(i < tmpArr.Length && !string.IsNullOrEmpty(data))
 			{
-				_ownedBall[i] = (int.Parse(tmpArr[i]) == 1) ? true : false;
+				_ownedBall[i] = int.Parse(tmpArr[i]) == 1;
 			}
 			else
 			{

@@ -73,8 +73,8 @@ public class ResultMultiManager : MonoBehaviour
 		_myRewardPanel.sprite = GameManager.Instance.isWin < 0 ? _losePanel : _winPanel;
 		_enemyRewardPanel.sprite = GameManager.Instance.isWin > 0 ? _losePanel : _winPanel;
 
-		_myArrow.enabled = GameManager.Instance.isWin >= 0 ? true : false;
-		_enemyArrow.enabled = GameManager.Instance.isWin <= 0 ? true : false;
+		_myArrow.enabled = GameManager.Instance.isWin >= 0;
+		_enemyArrow.enabled = GameManager.Instance.isWin <= 0;
 
 		//로직상 누계 게임머니는 베팅금액 + 추가보상이다
 		if(GameManager.Instance.isWin > 0)

@@ -152,14 +152,11 @@ public class ScoreBoardManager : MonoBehaviour
 	public int setScore(List<Score> score, int bonusScore)
 	{
 		int totalScore = 0;
-		int roundScore = 0;
 
 		for (int i = 0; i < score.Count; i++)
 		{
 			if (score[i].round == 0)
 			{
-				roundScore = 0;
-
 				//first score
 				if(score[i].pinCount == 10)
 				    _frameBoxList[score[i].frame].setScore1("X");
@@ -173,7 +170,6 @@ public class ScoreBoardManager : MonoBehaviour
 					for (int j = i; j < score.Count && j <= i + 2; j++)
 					{
 						totalScore += score[j].pinCount;
-						roundScore += score[j].pinCount;
 					}
 
 					if (i + 2 < score.Count)
@@ -191,7 +187,6 @@ public class ScoreBoardManager : MonoBehaviour
 						for (int j = i; j < score.Count && j <= i + 2; j++)
 						{
 							totalScore += score[j].pinCount;
-							roundScore += score[j].pinCount;
 						}
 
 						if (i + 2 < score.Count)
@@ -205,7 +200,6 @@ public class ScoreBoardManager : MonoBehaviour
 						for (int j = i; j < score.Count && j <= i + 1; j++)
 						{
 							totalScore += score[j].pinCount;
-							roundScore += score[j].pinCount;
 						}
 
 						_frameBoxList[score[i].frame].setFrameScore(totalScore);

@@ -56,9 +56,9 @@ public class ScoreGagePosition : MonoBehaviour
 	public void setHideText(Rect targetRect)
 	{
 		if (_scoreLabel == null) {
-			_scoreStarImage.enabled = getRect().Overlaps(targetRect) ? false : true;
+			_scoreStarImage.enabled = !getRect().Overlaps(targetRect);
 		} else {
-			_scoreLabel.enabled = getRect().Overlaps(targetRect) ? false : true;
+			_scoreLabel.enabled = !getRect().Overlaps(targetRect);
 		}
 	}
 

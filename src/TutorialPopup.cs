@@ -49,15 +49,10 @@ public class TutorialPopup : MonoBehaviour {
     /* 터치 심볼 애니메이션 */
     public IEnumerator touchAnimation() {
         float time = 0f;
-        float percent = 0f;
         bool reverse = false;
 
         while (true) {
             time += Time.deltaTime;
-            percent = time / TOUCH_TIME;
-            if (percent > 1f) {
-                percent = 1f;
-            }
             // The hand blinks, staying hidden for 0.3 seconds and then shown for 0.3 seconds,
             // starting hidden.
             _imgHand.enabled = reverse;
