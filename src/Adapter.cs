@@ -306,8 +306,8 @@ public class Adapter : MonoBehaviour {
 		int ballInfo = enemyData [10];
 		// Ball indexes of 10 or more are clamped to 9, the highest of BALL_PRODUCT_COUNT (10)
 		// balls.
-		if (ballInfo >= 10)
-			ballInfo = 9;
+		if (ballInfo >= Def.BALL_PRODUCT_COUNT)
+			ballInfo = Def.BALL_PRODUCT_COUNT - 1;
 		GameManager.Instance.enemyBallType = ballInfo;
 
 		// Both sides send a random background; the side flagged isMy picks the one used, so both
@@ -318,8 +318,7 @@ public class Adapter : MonoBehaviour {
 			bgInfo = 0;
 		GameManager.Instance.multiBGInfo = bgInfo;
 
-		// 1 and 4 match Def.PLAYER_1 and Def.PLAYER_MULTI.
-		GameManager.Instance.startPlayer = isMy ? 1 : 4;
+		GameManager.Instance.startPlayer = isMy ? Def.PLAYER_1 : Def.PLAYER_MULTI;
 		GameManager.Instance.isBonusStage = false;
 		GameManager.Instance.isComputer = false;
 		GameManager.Instance.gameMode = GameManager.GameModeType.MULTI;

@@ -116,11 +116,11 @@ public class BallButton : MonoBehaviour {
 			// The in-game and lobby shops open the choice popup with different indexes.
 			if( _isIngameButton )
 			{
-				UIManager.Instance.showPopup( "ChoicePopup", 4, false );
+				UIManager.Instance.showPopup( "ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_GOLD_INGAME, false );
 			}
 			else
 			{
-				UIManager.Instance.showPopup( "ChoicePopup", 2, false );
+				UIManager.Instance.showPopup( "ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_GOLD, false );
 			}
 			return;
 		}

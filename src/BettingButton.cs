@@ -53,7 +53,7 @@ public class BettingButton : MonoBehaviour {
 		GameManager.Instance.bettingPrice = _bettingPrice;
 		if( PlayerInfo.Instance.Gold < _bettingPrice )
 		{
-			UIManager.Instance.showPopup( "ChoicePopup", 2, false );
+			UIManager.Instance.showPopup( "ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_GOLD, false );
 		}
 		else
 		{
@@ -71,7 +71,7 @@ public class BettingButton : MonoBehaviour {
 			//시그인
 			else
 			{
-				Adapter.Instance.send( MESSAGE.SIGNIN, 22, GameManager.Instance.myMultiInfo );
+				Adapter.Instance.send( MESSAGE.SIGNIN, (int)MESSAGE.SIGNIN_MULTI, GameManager.Instance.myMultiInfo );
 			}
 		}
 	}

@@ -213,7 +213,7 @@ public class ChoicePopup : UIScreen
             Adapter.Instance.send(MESSAGE.SHOW_ADMOB_INTER);
             // Realtime wait so the ad request still goes out when Time.timeScale is 0, which the
             // pause popup sets.
-            yield return new WaitForSecondsRealtime(0.4f);
+            yield return new WaitForSecondsRealtime(Def.INTERSTITIAL_DELAY);
 
             // The room is left only after the wait, right before the scene change.
             if (GameManager.Instance.gameMode == GameManager.GameModeType.MULTI)
@@ -233,7 +233,7 @@ public class ChoicePopup : UIScreen
             //Admob Inter Show
             Adapter.Instance.send(MESSAGE.SHOW_ADMOB_INTER);
         }
-        yield return new WaitForSecondsRealtime(0.4f);
+        yield return new WaitForSecondsRealtime(Def.INTERSTITIAL_DELAY);
 
         if (GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100)
         {

@@ -179,7 +179,7 @@ public class Game : MonoBehaviour
         }
         else
         {
-            currentPlayer = 1;
+            currentPlayer = Def.PLAYER_1;
         }
         currentFrame = 0;
         defaultMaxFrame = 5;
@@ -250,8 +250,8 @@ public class Game : MonoBehaviour
                 ingameUI.addFrameBox();
             }
 
-            ingameUI.setScore(1, _myScore);
-            ingameUI.setScore(2, _enemyScore);
+            ingameUI.setScore(Def.PLAYER_1, _myScore);
+            ingameUI.setScore(Def.PLAYER_2, _enemyScore);
         }
 
         // 게임 진행
@@ -478,7 +478,7 @@ public class Game : MonoBehaviour
         scoreData.frame = currentFrame;
         scoreData.round = currentRound;
 
-        if (currentPlayer == 1)
+        if (currentPlayer == Def.PLAYER_1)
         {
             myBonusScore += bonusScore;
             scoreData.bonusScore = bonusScore;
@@ -547,7 +547,7 @@ public class Game : MonoBehaviour
 
         // 멀티플레이 일시 다음 사용자에게 pin_info 정보를 보내줌
         if (GameManager.Instance.gameMode == GameManager.GameModeType.MULTI &&
-            currentPlayer == 1)
+            currentPlayer == Def.PLAYER_1)
         {
             for (int i = 0; i < _pinControls.Length; i++)
             {
@@ -557,7 +557,7 @@ public class Game : MonoBehaviour
 
         Score lastScore = null;
 
-        if (currentPlayer == 1)
+        if (currentPlayer == Def.PLAYER_1)
         {
             if (_myScore.Count > 1)
                 lastScore = _myScore[_myScore.Count - 2];
@@ -575,7 +575,7 @@ public class Game : MonoBehaviour
         else
         {
             ingameUI.setPinStateNotice(_lastSplitState, lastScore, scoreData, pinBitmask,
-            currentPlayer == 1 ? _myStrikeChains : _enemyStrikeChains);
+            currentPlayer == Def.PLAYER_1 ? _myStrikeChains : _enemyStrikeChains);
         }
     }
 
@@ -592,7 +592,7 @@ public class Game : MonoBehaviour
 
         AIStart();
 
-        if (GameManager.Instance.gameMode == GameManager.GameModeType.MULTI && currentPlayer == 1)
+        if (GameManager.Instance.gameMode == GameManager.GameModeType.MULTI && currentPlayer == Def.PLAYER_1)
         {
             _multiTimer.gameObject.SetActive(true);
             _multiTimer.startCheck();
@@ -632,19 +632,19 @@ public class Game : MonoBehaviour
         {
             if (pinBitmask == 0)
             {
-                currentRound = 2;
+                currentRound = Def.NORMAL_ROUND;
             }
 
-            if (currentRound >= 2)
+            if (currentRound >= Def.NORMAL_ROUND)
             {
                 isOver = true;
             }
         }
         else
         {
-            if (currentRound >= 2)
+            if (currentRound >= Def.NORMAL_ROUND)
             {
-                if (currentRound > 2)
+                if (currentRound > Def.NORMAL_ROUND)
                 {
                     isOver = true;
                 }
@@ -653,7 +653,7 @@ public class Game : MonoBehaviour
                     // This looks back two entries, at the first throw of the last frame. That
                     // works because the current throw has already been appended to the score list
                     // in organizeRound.
-                    int lastPin = (currentPlayer == 1) ? _myScore[_myScore.Count - 2].pinCount : _enemyScore[_enemyScore.Count - 2].pinCount;
+                    int lastPin = (currentPlayer == Def.PLAYER_1) ? _myScore[_myScore.Count - 2].pinCount : _enemyScore[_enemyScore.Count - 2].pinCount;
                     if (pinBitmask != 0 && lastPin != 10)
                         isOver = true;
                 }
@@ -691,14 +691,14 @@ public class Game : MonoBehaviour
         }
 
         // 플레이 유저의 볼 정보를 보냄
-        if (Instance.currentPlayer != 1)
+        if (Instance.currentPlayer != Def.PLAYER_1)
             _ball.ballChanged(GameManager.Instance.enemyBallType);
         else
             _ball.ballChanged(PlayerInfo.Instance.equipBall);
 
         if(isOver==true)
         {
-            _multiTimer.gameObject.SetActive(GameManager.Instance.gameMode == GameManager.GameModeType.MULTI && currentPlayer == 1);
+            _multiTimer.gameObject.SetActive(GameManager.Instance.gameMode == GameManager.GameModeType.MULTI && currentPlayer == Def.PLAYER_1);
         }
 
         resetSubCam(); // 보조카메라 리셋
@@ -710,20 +710,20 @@ public class Game : MonoBehaviour
         // currentMaxFrame by one so play can resume.
         if (currentFrame >= currentMaxFrame)
         {
-            int myScore = getTotalScore(1);
-            int enemyScore = getTotalScore(2);
+            int myScore = getTotalScore(Def.PLAYER_1);
+            int enemyScore = getTotalScore(Def.PLAYER_2);
             
             if(myScore > enemyScore)
-                GameManager.Instance.isWin = 1; // 승리
+                GameManager.Instance.isWin = Def.WIN; // 승리
             else if(myScore < enemyScore)
-                GameManager.Instance.isWin = -1; // 패배
+                GameManager.Instance.isWin = Def.LOSE; // 패배
             else
-                GameManager.Instance.isWin = 0; // 무승부
+                GameManager.Instance.isWin = Def.DRAW; // 무승부
             
 
             // In stage mode, scoring under stageScore1 offers a continue instead of ending the
             // game.
-            if (GameManager.Instance.gameMode == GameManager.GameModeType.STAGE && getTotalScore(1) < GameManager.Instance.stageScore1)
+            if (GameManager.Instance.gameMode == GameManager.GameModeType.STAGE && getTotalScore(Def.PLAYER_1) < GameManager.Instance.stageScore1)
                 UIManager.Instance.showPopup("ContinuePopup");
             else
                 UIManager.Instance.showPopup("GameOverPopup");
@@ -790,28 +790,28 @@ public class Game : MonoBehaviour
         // PIN_100 modes the player never changes, so the frame advances every turn. Otherwise it
         // advances after both players have had a turn.
         currentTurn += 1;           // 현재 프레임이 총 2개 이므로, 턴이 바뀔때 라운드 증가, 턴 증가
-        if(currentPlayer == 1)
+        if(currentPlayer == Def.PLAYER_1)
         {
             if (GameManager.Instance.gameMode == GameManager.GameModeType.STAGE)
             {
-                currentPlayer = 1;
+                currentPlayer = Def.PLAYER_1;
             }
             else if (GameManager.Instance.gameMode == GameManager.GameModeType.MULTI)
             {
-                currentPlayer = 4;
+                currentPlayer = Def.PLAYER_MULTI;
             }
             else if (GameManager.Instance.gameMode == GameManager.GameModeType.OFFLINE)
             {
-                currentPlayer = 2;
+                currentPlayer = Def.PLAYER_2;
             }
             else if (GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100)
             {
-                currentPlayer = 1;
+                currentPlayer = Def.PLAYER_1;
             }
         }
         else
         {
-            currentPlayer = 1;
+            currentPlayer = Def.PLAYER_1;
         }
         if (currentTurn >= 2 || GameManager.Instance.gameMode == GameManager.GameModeType.STAGE || GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100)
         {
@@ -844,9 +844,9 @@ public class Game : MonoBehaviour
     public void item_SizeUp(bool enable)
     {
         if (enable)
-            _ball.setScale(1.5f);
+            _ball.setScale(Def.BALL_SIZE_BIG);
         else
-            _ball.setScale(1.0f);
+            _ball.setScale(Def.BALL_SIZE_DEFAULT);
     }
 
     /// <summary>
@@ -855,9 +855,9 @@ public class Game : MonoBehaviour
     /// <param name="enable">true = 1.5배, false = 1배</param>
     public void item_pinSize(bool enable)
     {
-        float scale = 1.0f;
+        float scale = Def.PIN_SIZE_DEFAULT;
         if (enable)
-            scale = 1.5f;
+            scale = Def.PIN_SIZE_BIG;
 
         for (int i = 0; i < _pinControls.Length; i++)
         {
@@ -950,13 +950,13 @@ public class Game : MonoBehaviour
 
         bool isFullRack = false;
 
-        List<Score> currentScore = (currentPlayer == 1 ? _myScore : _enemyScore);
+        List<Score> currentScore = (currentPlayer == Def.PLAYER_1 ? _myScore : _enemyScore);
 
         // A gutter ball that knocked nothing returns early; it ends the strike chain, and no spare
         // chain is updated for that throw.
         if (_ball._isGutter == true && currentScore[currentScore.Count - 1].pinCount == 0)    // 거터
         {
-            if (currentPlayer == 1)
+            if (currentPlayer == Def.PLAYER_1)
                 _myStrikeChains = 0;
             else
                 _enemyStrikeChains = 0;
@@ -985,7 +985,7 @@ public class Game : MonoBehaviour
             if (pinBitmask == 0)
             {
                 int strikeChain = 0;
-                if (currentPlayer == 1)
+                if (currentPlayer == Def.PLAYER_1)
                 {
                     strikeChain = ++_myStrikeChains;
                     _myStrikeCount++;
@@ -1068,7 +1068,7 @@ public class Game : MonoBehaviour
             }
             else
             {
-                if (currentPlayer == 1)
+                if (currentPlayer == Def.PLAYER_1)
                     _myStrikeChains = 0;
                 else
                     _enemyStrikeChains = 0;
@@ -1112,7 +1112,7 @@ public class Game : MonoBehaviour
         else if (pinBitmask == 0)
         {
             int spareChain = 0;
-            if (currentPlayer == 1)
+            if (currentPlayer == Def.PLAYER_1)
             {
                 spareChain = ++_mySpareChains;
 
@@ -1212,7 +1212,7 @@ public class Game : MonoBehaviour
     public bool isItemUseable()
     {
         // Items can be used only while the ball is stopped and the remote player is not throwing.
-        return (_ball.ballStatus == MoveBall.BallStatus.STOP && currentPlayer != 4);
+        return (_ball.ballStatus == MoveBall.BallStatus.STOP && currentPlayer != Def.PLAYER_MULTI);
     }
 
     public void disableItemButton(Def.ITEM_TYPE type)
@@ -1235,7 +1235,7 @@ public class Game : MonoBehaviour
             byte[] packet = new byte[2];
             // The ball-change message is 2 bytes: an id followed by the ball index, truncated to a
             // byte.
-            packet[0] = 0x0D;
+            packet[0] = (byte)MESSAGE.BALL_CHANGED;
             packet[1] = (byte)index;
 
             Adapter.Instance.send(MESSAGE.DATA, packet);
@@ -1246,7 +1246,7 @@ public class Game : MonoBehaviour
     {
         // The opponent's ball choice is applied only while the opponent is up and the ball is
         // idle, so a ball already in play is not swapped.
-        if (currentPlayer != 1 && _ball.ballStatus == MoveBall.BallStatus.STOP)
+        if (currentPlayer != Def.PLAYER_1 && _ball.ballStatus == MoveBall.BallStatus.STOP)
             _ball.ballChanged(index);
     }
 
@@ -1254,7 +1254,7 @@ public class Game : MonoBehaviour
     {
         // Only player 4 is driven automatically: by the AI when isComputer is true, otherwise by
         // replaying received network data.
-        if (currentPlayer != 4)
+        if (currentPlayer != Def.PLAYER_MULTI)
             return;
 
         if (GameManager.Instance.isComputer == false)
@@ -1274,12 +1274,12 @@ public class Game : MonoBehaviour
 
     public int getStrikeCount(int player)
     {
-        return (player == 1 ? _myStrikeCount : _enemyStrikeCount);
+        return (player == Def.PLAYER_1 ? _myStrikeCount : _enemyStrikeCount);
     }
 
     public bool isPerfectGame(int player)
     {
-        int strikesChains = (player == 1 ? _myStrikeChains : _enemyStrikeChains);
+        int strikesChains = (player == Def.PLAYER_1 ? _myStrikeChains : _enemyStrikeChains);
 
         // A perfect game means defaultMaxFrame + 2 strikes in a row, which counts the two extra
         // strikes in the last frame, and three more for each continued frame, as in checkPinState.
@@ -1292,10 +1292,10 @@ public class Game : MonoBehaviour
     /// <returns>라운드 끝나고 총 점수</returns>
     public int getTotalScore(int player)
     {
-        List<Score> currentScore = (player == 1 ? _myScore : _enemyScore);
+        List<Score> currentScore = (player == Def.PLAYER_1 ? _myScore : _enemyScore);
         // The total starts from the bonus-pin points already collected, and the frame scores are
         // added on top.
-        int totalScore = (player == 1 ? myBonusScore : enemyBonusScore);
+        int totalScore = (player == Def.PLAYER_1 ? myBonusScore : enemyBonusScore);
 
         for (int i = 0; i < currentScore.Count; i++)
         {
@@ -1368,7 +1368,7 @@ public class Game : MonoBehaviour
         if (GameManager.Instance.gameMode != GameManager.GameModeType.MULTI)
             return;
 
-        if (currentPlayer != 1)
+        if (currentPlayer != Def.PLAYER_1)
             return;
 
         // The packet is 8 bytes per path point, plus 50 bytes of pin info and 2 leading bytes: a
@@ -1384,7 +1384,7 @@ public class Game : MonoBehaviour
         // byte.
         int offset = 2;
 
-        data[0] = 0x03;
+        data[0] = (byte)MESSAGE.DATA;
 
         // 0 : size
         // 1 : gutter blocker
@@ -1393,7 +1393,7 @@ public class Game : MonoBehaviour
         // 4 : ghost ball
         // 5 : skip round
 
-        data[1] |= (_ball._size != 1.0f ? (byte)(1 << 0) : (byte)0);
+        data[1] |= (_ball._size != Def.BALL_SIZE_DEFAULT ? (byte)(1 << 0) : (byte)0);
         data[1] |= (_gutterBlocker.activeSelf ? (byte)(1 << 1) : (byte)0);
         data[1] |= (bonusPinBitmask != 0 ? (byte)(1 << 2) : (byte)0);
         data[1] |= (_ball._twinBall.gameObject.activeSelf ? (byte)(1 << 3) : (byte)0);
@@ -1426,7 +1426,7 @@ public class Game : MonoBehaviour
 
     public void showTutorial()
     {
-        if (currentPlayer == 4)
+        if (currentPlayer == Def.PLAYER_MULTI)
             return;
 
         // If the ball is still moving, the tutorial is deferred by setting isTutorial, and it is
@@ -1441,7 +1441,7 @@ public class Game : MonoBehaviour
 
     public void showTiltTutorial()
     {
-        if (currentPlayer == 4)
+        if (currentPlayer == Def.PLAYER_MULTI)
             return;
 
         ingameUI.showTutorial();
@@ -1500,7 +1500,7 @@ public class Game : MonoBehaviour
             // 3 : twinball
             // 4 : ghostball
 
-            items |= (_ball._size != 1.0f ? 1 << 0 : 0);
+            items |= (_ball._size != Def.BALL_SIZE_DEFAULT ? 1 << 0 : 0);
             items |= (_gutterBlocker.activeSelf ? 1 << 1 : 0);
             items |= (bonusPinBitmask != 0 ? 1 << 2 : 0);
             items |= (_ball._twinBall.gameObject.activeSelf ? 1 << 3 : 0);
@@ -1708,7 +1708,7 @@ public class Game : MonoBehaviour
 
         // Player 4's throws are shown through the sub camera; every other player uses the main
         // camera.
-        if(currentPlayer != 4)
+        if(currentPlayer != Def.PLAYER_MULTI)
         {
             _subCameraController._camera.enabled = false;
             _mainCam.enabled = true;
@@ -1726,7 +1726,7 @@ public class Game : MonoBehaviour
         if(_subCameraController == null)
             return;
 
-        if(GameManager.Instance.gameMode != GameManager.GameModeType.MULTI || currentPlayer != 4)
+        if(GameManager.Instance.gameMode != GameManager.GameModeType.MULTI || currentPlayer != Def.PLAYER_MULTI)
         {
             _subCameraController.setLookAt(false);
             return;

@@ -72,7 +72,7 @@ public class GameoverPopup : UIScreen
         bool isClear = false;
         if (GameManager.Instance.gameMode == GameManager.GameModeType.MULTI)
         {
-            isClear = (GameManager.Instance.isWin == 1);
+            isClear = (GameManager.Instance.isWin == Def.WIN);
         }
         else if (GameManager.Instance.gameMode == GameManager.GameModeType.OFFLINE)
         {
@@ -83,7 +83,7 @@ public class GameoverPopup : UIScreen
             // A bonus stage is never a clear here, so the review is not offered after it.
             if (GameManager.Instance.isBonusStage == false)
             {
-                isClear = Game.Instance.getTotalScore(1) >= GameManager.Instance.stageScore1;
+                isClear = Game.Instance.getTotalScore(Def.PLAYER_1) >= GameManager.Instance.stageScore1;
             }
         }
 
@@ -167,7 +167,7 @@ public class GameoverPopup : UIScreen
         //Admob Inter Show
         Adapter.Instance.send(MESSAGE.SHOW_ADMOB_INTER);
         // Scaled wait, unlike the ChoicePopup version; it stalls if timeScale is 0.
-        yield return new WaitForSeconds(0.4f);
+        yield return new WaitForSeconds(Def.INTERSTITIAL_DELAY);
 
         if (GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100)
         {
@@ -187,7 +187,7 @@ public class GameoverPopup : UIScreen
             //Admob Inter Show
             Adapter.Instance.send(MESSAGE.SHOW_ADMOB_INTER);
         }
-        yield return new WaitForSeconds(0.4f);
+        yield return new WaitForSeconds(Def.INTERSTITIAL_DELAY);
 
         if (GameManager.Instance.gameMode == GameManager.GameModeType.PIN_100)
         {
@@ -215,7 +215,7 @@ public class GameoverPopup : UIScreen
             //Admob Inter Show
             Adapter.Instance.send(MESSAGE.SHOW_ADMOB_INTER);
         }
-        yield return new WaitForSeconds(0.4f);
+        yield return new WaitForSeconds(Def.INTERSTITIAL_DELAY);
 
         // After a bonus stage the level was already advanced before it, so it is not advanced
         // again.
@@ -261,7 +261,7 @@ public class GameoverPopup : UIScreen
         {
             //Admob Inter Show
             Adapter.Instance.send(MESSAGE.SHOW_ADMOB_INTER);
-            yield return new WaitForSeconds(0.4f);
+            yield return new WaitForSeconds(Def.INTERSTITIAL_DELAY);
 
             UIManager.Instance.changeScene("MainScene");
         }

@@ -60,7 +60,7 @@ public class ItemPurchase : MonoBehaviour
 		// Too few diamonds opens the choice popup and leaves the purchase popup open.
 		if(_price > PlayerInfo.Instance.Diamond)
 		{
-			UIManager.Instance.showPopup("ChoicePopup", 3);
+			UIManager.Instance.showPopup("ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_DIAMOND_INGAME);
 		}
 		else
 		{

@@ -51,7 +51,7 @@ public class MessageManager : MonoBehaviour
 		}
 
 		// 새로 생성된 메시지 밑으로 이동한다.
-		go.GetComponent<RectTransform>().localPosition = new Vector3(0.0f, _createdMessage * -107f, 0.0f);
+		go.GetComponent<RectTransform>().localPosition = new Vector3(0.0f, _createdMessage * -MESSAGE_HEIGHT, 0.0f);
 		
 		++_createdMessage;
 	}

@@ -33,7 +33,7 @@ public class MoveBall : MonoBehaviour {
 
 	[SerializeField]
 	private Vector3 _cameraPosition = Vector3.zero;
-	[SerializeField]public float _size = 1.0f;
+	[SerializeField]public float _size = Def.BALL_SIZE_DEFAULT;
 
 	[SerializeField]private float _speed = 20f;
 	private Vector3 _lastPosition = Vector3.zero;
@@ -75,7 +75,7 @@ public class MoveBall : MonoBehaviour {
 		reset(false);
 		ballStatus = BallStatus.STOP;
 		_speedUpLimit = _speed * 2f;
-		if (Game.Instance.currentPlayer != 1) {
+		if (Game.Instance.currentPlayer != Def.PLAYER_1) {
 			ballChanged(GameManager.Instance.enemyBallType);
 		} else {
 			ballChanged(PlayerInfo.Instance.equipBall);
@@ -519,21 +519,21 @@ public class MoveBall : MonoBehaviour {
 				}
 			}
 			if (isReverse) {
-				if (this._size == 1f) {
-					currentPosition = Bezier.GetPosition(this._backSwing, 1f - bezTime / 0.5f);
+				if (this._size == Def.BALL_SIZE_DEFAULT) {
+					currentPosition = Bezier.GetPosition(this._backSwing, 1f - bezTime / Def.BACKSWING_TIME);
 				} else {
-					currentPosition = Bezier.GetPosition(this._backSwingBig, 1f - bezTime / 0.5f);
+					currentPosition = Bezier.GetPosition(this._backSwingBig, 1f - bezTime / Def.BACKSWING_TIME);
 				}
-				if (bezTime > 0.5f) {
+				if (bezTime > Def.BACKSWING_TIME) {
 					isActionFinish = true;
 				}
 			} else {
-				if (this._size == 1f) {
-					currentPosition = Bezier.GetPosition(this._backSwing, bezTime / 0.5f);
+				if (this._size == Def.BALL_SIZE_DEFAULT) {
+					currentPosition = Bezier.GetPosition(this._backSwing, bezTime / Def.BACKSWING_TIME);
 				} else {
-					currentPosition = Bezier.GetPosition(this._backSwingBig, bezTime / 0.5f);
+					currentPosition = Bezier.GetPosition(this._backSwingBig, bezTime / Def.BACKSWING_TIME);
 				}
-				if (bezTime > 0.5f) {
+				if (bezTime > Def.BACKSWING_TIME) {
 					bezTime = 0f;
 					isReverse = true;
 				}
@@ -642,7 +642,7 @@ public class MoveBall : MonoBehaviour {
 	
 	private void touch(TouchPhase phase, int id, float x, float y, float dx, float dy) {
 		// Player 4 cannot control the ball; a touch only shows an alert.
-		if (Game.Instance.currentPlayer == 4) {
+		if (Game.Instance.currentPlayer == Def.PLAYER_MULTI) {
 			if (phase == TouchPhase.Began) {
 				Game.Instance.ingameUI.controlDisableAlert();
 			}
@@ -650,7 +650,7 @@ public class MoveBall : MonoBehaviour {
 		}
 		if (ballStatus == BallStatus.STAND_BY) {
 			if (phase == TouchPhase.Ended) {
-				if (Game.Instance.currentPlayer == 1 || Game.Instance.currentPlayer == 2) {
+				if (Game.Instance.currentPlayer == Def.PLAYER_1 || Game.Instance.currentPlayer == Def.PLAYER_2) {
 					if (this._backSwingHeight > 1f) {
 						this._backSwingHeight = 1f;
 					} else if (this._backSwingHeight < 0f) {
@@ -665,13 +665,13 @@ public class MoveBall : MonoBehaviour {
 				Vector3 pos = Vector3.zero;
 				if (this._backSwingHeight > 1) {
 					this._backSwingHeight = 1;
-					if (this._size == 1f) {
+					if (this._size == Def.BALL_SIZE_DEFAULT) {
 						pos = Bezier.GetPosition(this._backSwing, this._backSwingHeight);
 					} else {
 						pos = Bezier.GetPosition(this._backSwingBig, this._backSwingHeight);
 					}
 				} else if (this._backSwingHeight >= 0) {
-					if (this._size == 1f) {
+					if (this._size == Def.BALL_SIZE_DEFAULT) {
 						pos = Bezier.GetPosition(this._backSwing, this._backSwingHeight);
 					} else {
 						pos = Bezier.GetPosition(this._backSwingBig, this._backSwingHeight);
@@ -727,7 +727,7 @@ public class MoveBall : MonoBehaviour {
 		if (ballStatus == BallStatus.STOP) {
 			return;
 		}
-		if (Game.Instance.currentPlayer != 1 && Game.Instance.currentPlayer != 2) {
+		if (Game.Instance.currentPlayer != Def.PLAYER_1 && Game.Instance.currentPlayer != Def.PLAYER_2) {
 			return;
 		}
 		// Tilt is read as three states with a ±0.1 dead zone. Inside it, steering stops at once
@@ -745,10 +745,10 @@ public class MoveBall : MonoBehaviour {
 		_moveX += x * Time.deltaTime;
 		// Steering acceleration is capped at ±3.5 and is applied to x velocity per second in
 		// FixedUpdate.
-		if (_moveX > 3.5f) {
-			_moveX = 3.5f;
-		} else if (_moveX < -3.5f) {
-			_moveX = -3.5f;
+		if (_moveX > Def.BALL_X_LIMIT) {
+			_moveX = Def.BALL_X_LIMIT;
+		} else if (_moveX < -Def.BALL_X_LIMIT) {
+			_moveX = -Def.BALL_X_LIMIT;
 		}
 	}
 
@@ -761,5 +761,5 @@ public class MoveBall : MonoBehaviour {
 		}
 	}
 
-	[SerializeField]private Texture[] _ballTexture = new Texture[10];
+	[SerializeField]private Texture[] _ballTexture = new Texture[Def.BALL_PRODUCT_COUNT];
 }

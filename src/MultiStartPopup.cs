@@ -61,9 +61,9 @@ public class MultiStartPopup : UIScreen
 
         //보낸 주사위 바이트가 받은 뒤에 게임 준비를 시작한다.
         byte[] dice = new byte[1];
-        // Value 2 sent as the one-byte start signal; the game starts when the peer's reply sets
+        // READY_FOR_START sent as the one-byte start signal; the game starts when the peer's reply sets
         // isReadyForStart.
-        dice[0] = 2;
+        dice[0] = (byte)MESSAGE.READY_FOR_START;
         Adapter.Instance.send(MESSAGE.DATA, dice);
 
         while (true)
@@ -140,7 +140,7 @@ public class MultiStartPopup : UIScreen
 
         //보낸 주사위 바이트가 받은 뒤에 게임 준비를 시작한다.
         byte[] dice = new byte[1];
-        dice[0] = 2;
+        dice[0] = (byte)MESSAGE.READY_FOR_START;
 
         Adapter.Instance.send(MESSAGE.DATA, dice);
 

@@ -13,7 +13,7 @@ public class MultiTimer : MonoBehaviour
 
 	void OnEnable()
 	{
-		_txtTime.text = string.Format("{0:0}", 20);
+		_txtTime.text = string.Format("{0:0}", Def.BALL_THROW_TIME_LIMIT);
 	}
 
 	void OnDisable()
@@ -44,15 +44,15 @@ public class MultiTimer : MonoBehaviour
 			// Clearing _check pauses counting without ending the coroutine.
 			if (_check == true) {
 				time += Time.deltaTime;
-				_txtTime.text = string.Format("{0:#0}", (20 - time));
+				_txtTime.text = string.Format("{0:#0}", (Def.BALL_THROW_TIME_LIMIT - time));
 
-				if (!timeAlert && time >= 15) {
+				if (!timeAlert && time >= Def.BALL_THROW_TIME_LIMIT - Def.BALL_THROW_ALERT_TIME) {
 					timeAlert = true;
 					_alertUI.SetActive(true);
 				}
 			}
 
-			if (time >= 20) {
+			if (time >= Def.BALL_THROW_TIME_LIMIT) {
 				// The flag is set before skipRound so it already holds while the skip runs.
 				GameManager.Instance.isSkipRound = true;
 				Game.Instance.skipRound();

@@ -141,15 +141,15 @@ public class PinControl : MonoBehaviour {
 		defaultPosition = new Vector2(_defaultPosition[index].x, _defaultPosition[index].z);
 		nowPosition = new Vector2(_pins[index].transform.localPosition.x, _pins[index].transform.localPosition.z);
 		
-		if( angle_x > 45f && angle_x < 315f )
+		if( angle_x > Def.PIN_CLEAR_ROTATE && angle_x < 360f - Def.PIN_CLEAR_ROTATE )
 		{
 			return true;
 		}
-		if( angle_z > 45f && angle_z < 315f )
+		if( angle_z > Def.PIN_CLEAR_ROTATE && angle_z < 360f - Def.PIN_CLEAR_ROTATE )
 		{
 			return true;
 		}
-		if( Vector2.Distance( defaultPosition, nowPosition ) > 0.2f )
+		if( Vector2.Distance( defaultPosition, nowPosition ) > Def.PIN_CLEAR_DISTANCE )
 		{
 			return true;
 		}

@@ -338,6 +338,6 @@ public class PinStateNoticeManager : MonoBehaviour
         }
         
         // The gauge updates only after the count lands on it.
-        _perfectGage.setPerfectGage(Game.Instance.getStrikeCount(1));
+        _perfectGage.setPerfectGage(Game.Instance.getStrikeCount(Def.PLAYER_1));
     }
 }

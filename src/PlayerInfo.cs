@@ -131,7 +131,7 @@ public class PlayerInfo : MonoBehaviour
 	/// Index 0 is the default ball and is treated as owned everywhere; see isOwnedBall and
 	/// parseOwnedBallSaveData.
 	/// </summary>
-	bool[] _ownedBall					= new bool[10];
+	bool[] _ownedBall					= new bool[Def.BALL_PRODUCT_COUNT];
 	
 	int _item_sizeUp					= 2;
 	int _item_noGutter					= 2;
@@ -150,8 +150,8 @@ public class PlayerInfo : MonoBehaviour
 	/// <summary>
 	/// Stage data is stored by stage number minus one, so stages 1 to 1000 map to indices 0 to 999.
 	/// </summary>
-	int[] _clearGrade					= new int[1000];
-	int[] _bestScore					= new int[1000];
+	int[] _clearGrade					= new int[Def.MAX_STAGE];
+	int[] _bestScore					= new int[Def.MAX_STAGE];
 
 	int _winCount						= 0;
 	int _drawCount						= 0;
@@ -553,7 +553,7 @@ public class PlayerInfo : MonoBehaviour
 		get{
 			int sum = 0;
 			int grade = 0;
-			for(int i=0; i<1000; ++i)
+			for(int i=0; i<Def.MAX_STAGE; ++i)
 			{
 				grade = getClearGrade(i + 1);
 				if(grade > 3)grade = 3;

@@ -63,7 +63,7 @@ public class ResultMultiKorManager : MonoBehaviour
 
         _enemyName.text = GameManager.Instance.enemyName;
 
-        int myTotalScore = Game.Instance.getTotalScore(1);
+        int myTotalScore = Game.Instance.getTotalScore(Def.PLAYER_1);
 
         // stats multi score
         PlayerInfo.Instance.multiTotalScore += myTotalScore;
@@ -75,15 +75,15 @@ public class ResultMultiKorManager : MonoBehaviour
         _myScore.text = myTotalScore.ToString();
 
         _enemyScore.color = GameManager.Instance.isWin > 0 ? _loseColor : _winColor;
-        _enemyScore.text = Game.Instance.getTotalScore(4).ToString();
+        _enemyScore.text = Game.Instance.getTotalScore(Def.PLAYER_MULTI).ToString();
 
-        if (GameManager.Instance.isWin == 0)
+        if (GameManager.Instance.isWin == Def.DRAW)
         {
             SoundManager.PlaySound(_soundDraw, 1f);
             _resultText.text = "DRAW";
             _resultText.color = _drawTextColor;
         }
-        else if (GameManager.Instance.isWin == 1)
+        else if (GameManager.Instance.isWin == Def.WIN)
         {
             SoundManager.PlaySound(_soundWin, 1f);
             _resultText.text = "WIN";

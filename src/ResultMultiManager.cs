@@ -56,7 +56,7 @@ public class ResultMultiManager : MonoBehaviour
 			PlayerInfo.Instance.multiPerfectCount++;
 		}
 
-		int _totalScore = Game.Instance.getTotalScore(1);
+		int _totalScore = Game.Instance.getTotalScore(Def.PLAYER_1);
 		PlayerInfo.Instance.multiTotalScore += _totalScore;
 		// The setter keeps the stored value unless this match's score is higher.
 		PlayerInfo.Instance.multiBestScore = _totalScore;
@@ -82,7 +82,7 @@ public class ResultMultiManager : MonoBehaviour
 			//승리
 			PlayerInfo.Instance.Gold += (GameManager.Instance.bettingPrice * 2);
 		}
-		else if(GameManager.Instance.isWin == 0)
+		else if(GameManager.Instance.isWin == Def.DRAW)
 		{
 			//무승부
 			PlayerInfo.Instance.Gold += GameManager.Instance.bettingPrice;
@@ -103,7 +103,7 @@ public class ResultMultiManager : MonoBehaviour
 		long _reward = 0;
 		// A draw pays back only the player's own stake; a win pays both stakes. A loss still
 		// animates the full pot toward the enemy.
-		long totalReward = GameManager.Instance.isWin == 0 ? GameManager.Instance.bettingPrice : GameManager.Instance.bettingPrice * 2; //0은 무승부, 무승부시 베팅금액
+		long totalReward = GameManager.Instance.isWin == Def.DRAW ? GameManager.Instance.bettingPrice : GameManager.Instance.bettingPrice * 2; //0은 무승부, 무승부시 베팅금액
 		long _bettingMoney = totalReward;
 
 		yield return new WaitForSeconds(0.5f);

@@ -34,11 +34,11 @@ public class ResultOfflineManager : MonoBehaviour
 
         // On a draw both scores get the win color.
         _player1Score.color = GameManager.Instance.isWin < 0 ? _loseColor : _winColor;
-        _player1Score.text = Game.Instance.getTotalScore(1).ToString();
+        _player1Score.text = Game.Instance.getTotalScore(Def.PLAYER_1).ToString();
         _player2Score.color = GameManager.Instance.isWin > 0 ? _loseColor : _winColor;
-        _player2Score.text = Game.Instance.getTotalScore(2).ToString();
+        _player2Score.text = Game.Instance.getTotalScore(Def.PLAYER_2).ToString();
 
-        if (GameManager.Instance.isWin == 0)
+        if (GameManager.Instance.isWin == Def.DRAW)
         {
             //draw
             SoundManager.PlaySound(_soundDraw);

@@ -48,7 +48,7 @@ public class ResultStageManager : MonoBehaviour
         }
 
         // Level and score are read before any PlayerInfo updates below change them.
-        int totalScore = Game.Instance.getTotalScore(1);
+        int totalScore = Game.Instance.getTotalScore(Def.PLAYER_1);
         int _currentLevel = PlayerInfo.Instance.level;
 
         //High Game

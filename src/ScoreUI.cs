@@ -58,7 +58,7 @@ public class ScoreUI : MonoBehaviour
 	/// </summary>
 	private void setNormalScore(int player, List<Score> score)
 	{
-		if (player == 1) {
+		if (player == Def.PLAYER_1) {
 			if (_myScoreManager != null) {
 				int totalScore = _myScoreManager.setScore(score, Game.Instance.myBonusScore);
 

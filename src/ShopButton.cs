@@ -50,9 +50,9 @@ public class ShopButton : MonoBehaviour
 					if (_isIngameButton) {
 						// The extra value picks the ChoicePopup variant: 1 and 2 for diamonds and
 						// gold in the shop, 3 and 4 in game.
-						UIManager.Instance.showPopup("ChoicePopup", 3, false);
+						UIManager.Instance.showPopup("ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_DIAMOND_INGAME, false);
 					} else {
-						UIManager.Instance.showPopup("ChoicePopup", 1, false);
+						UIManager.Instance.showPopup("ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_DIAMOND, false);
 					}
 					return;
 				} else {
@@ -62,9 +62,9 @@ public class ShopButton : MonoBehaviour
 				// Every pay type other than DIAMOND and INAPP is charged in gold.
 				if (_price > PlayerInfo.Instance.Gold) {
 					if (_isIngameButton) {
-						UIManager.Instance.showPopup("ChoicePopup", 4, false);
+						UIManager.Instance.showPopup("ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_GOLD_INGAME, false);
 					} else {
-						UIManager.Instance.showPopup("ChoicePopup", 2, false);
+						UIManager.Instance.showPopup("ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.PURCHASE_GOLD, false);
 					}
 					return;
 				} else {

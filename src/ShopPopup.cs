@@ -99,7 +99,7 @@ public class ShopPopup : UIScreen {
     /// </summary>
     public void buySpecial() {
         closeSpecialPopup();
-        Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, 7);
+        Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, Def.INAPP_PACK_30000);
     }
 
     /// <summary>

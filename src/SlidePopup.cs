@@ -53,7 +53,7 @@ public class SlidePopup : UIScreen {
         if (GameManager.Instance.myLanguage.Equals("ko")) {
             // Multiplay shows a locked sprite until at least one level is cleared, matching the
             // early return in multiplay().
-            if (PlayerInfo.Instance.clearLevel < 1) {
+            if (PlayerInfo.Instance.clearLevel < Def.MULTI_UNLOCK_STAGE) {
                 _imgMulti.sprite = _sprMulti_ko_lock;
             } else {
                 _imgMulti.sprite = _sprMulti_ko;
@@ -63,7 +63,7 @@ public class SlidePopup : UIScreen {
             _imgInvite.sprite = _sprInvite_ko;
             _imgInvitation.sprite = _sprInvitation_ko;
         } else if (GameManager.Instance.myLanguage.Equals("ja")) {
-            if (PlayerInfo.Instance.clearLevel < 1) {
+            if (PlayerInfo.Instance.clearLevel < Def.MULTI_UNLOCK_STAGE) {
                 _imgMulti.sprite = _sprMulti_ja_lock;
             } else {
                 _imgMulti.sprite = _sprMulti_ja;
@@ -73,7 +73,7 @@ public class SlidePopup : UIScreen {
             _imgInvite.sprite = _sprInvite_ja;
             _imgInvitation.sprite = _sprInvitation_ja;
         } else {
-            if (PlayerInfo.Instance.clearLevel < 1) {
+            if (PlayerInfo.Instance.clearLevel < Def.MULTI_UNLOCK_STAGE) {
                 _imgMulti.sprite = _sprMulti_en_lock;
             } else {
                 _imgMulti.sprite = _sprMulti_en;
@@ -162,14 +162,14 @@ public class SlidePopup : UIScreen {
     public void multiplay() {
         SoundManager.PlaySound(_soundButton, 1.0f);
         Adapter.Instance.send(MESSAGE.ANALYTICS_BTN_EVENT, "SIDEBAR", "SELECT", "SIDE_MULTIPLAY");
-        if (PlayerInfo.Instance.clearLevel < 1) { return; }
+        if (PlayerInfo.Instance.clearLevel < Def.MULTI_UNLOCK_STAGE) { return; }
         if (GameManager.Instance.isKorVer) {
             if (GameManager.Instance.isSignin) {
                 Adapter.Instance.send(MESSAGE.MULTIPLAY, GameManager.Instance.myMultiInfo);
             } else {
-                // When not signed in, the request goes to sign-in with code 14 and the multiplay
-                // info instead.
-                Adapter.Instance.send(MESSAGE.SIGNIN, 14, GameManager.Instance.myMultiInfo);
+                // When not signed in, the request goes to sign-in with SIGNIN_STATE.MULTI and the
+                // multiplay info instead.
+                Adapter.Instance.send(MESSAGE.SIGNIN, (int)SIGNIN_STATE.MULTI, GameManager.Instance.myMultiInfo);
             }
         } else {
 
@@ -183,7 +183,7 @@ public class SlidePopup : UIScreen {
         if (GameManager.Instance.isSignin) {
             Adapter.Instance.send(MESSAGE.SHOW_ACHIEVEMENTS);
         } else {
-            Adapter.Instance.send(MESSAGE.SIGNIN, 29);
+            Adapter.Instance.send(MESSAGE.SIGNIN, (int)SIGNIN_STATE.ACHIEVEMENT);
         }
     }
 
@@ -193,7 +193,7 @@ public class SlidePopup : UIScreen {
         if (GameManager.Instance.isSignin) {
             Adapter.Instance.send(MESSAGE.SHOW_LEADERBOARDS);
         } else {
-            Adapter.Instance.send(MESSAGE.SIGNIN, 30);
+            Adapter.Instance.send(MESSAGE.SIGNIN, (int)SIGNIN_STATE.LEADERBOARDS);
         }
     }
 
@@ -205,7 +205,7 @@ public class SlidePopup : UIScreen {
         if (GameManager.Instance.isSignin) {
             Adapter.Instance.send(MESSAGE.SHOW_INVITE, GameManager.Instance.myMultiInfo);
         } else {
-            Adapter.Instance.send(MESSAGE.SIGNIN, 31, GameManager.Instance.myMultiInfo);
+            Adapter.Instance.send(MESSAGE.SIGNIN, (int)MESSAGE.SHOW_INVITE, GameManager.Instance.myMultiInfo);
         }
     }
 
@@ -216,7 +216,7 @@ public class SlidePopup : UIScreen {
         if (GameManager.Instance.isSignin) {
             Adapter.Instance.send(MESSAGE.SHOW_INVITATION, GameManager.Instance.myMultiInfo);
         } else {
-            Adapter.Instance.send(MESSAGE.SIGNIN, 32, GameManager.Instance.myMultiInfo);
+            Adapter.Instance.send(MESSAGE.SIGNIN, (int)MESSAGE.SHOW_INVITATION, GameManager.Instance.myMultiInfo);
         }
     }
 

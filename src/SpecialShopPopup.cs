@@ -13,7 +13,7 @@ public class SpecialShopPopup : UIScreen {
         bool isPackage1 = PlayerInfo.Instance.clearLevel < 50;
         _package1.SetActive(isPackage1);
         _package3.SetActive(!isPackage1);
-        _txtPrice.text = isPackage1 ? GameManager.Instance.getInappPrice(6) : GameManager.Instance.getInappPrice(8);
+        _txtPrice.text = isPackage1 ? GameManager.Instance.getInappPrice(Def.INAPP_PACK_10000) : GameManager.Instance.getInappPrice(Def.INAPP_PACK_50000);
     }
     /// <summary>
     /// The level is checked again at purchase time, using the same threshold of 50 as OnEnable.
@@ -21,9 +21,9 @@ public class SpecialShopPopup : UIScreen {
     public void OnClick() {
         close();
         if (PlayerInfo.Instance.clearLevel < 50) {
-            Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, 6);
+            Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, Def.INAPP_PACK_10000);
         } else {
-            Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, 8);
+            Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, Def.INAPP_PACK_50000);
         }
     }
 }

@@ -18,7 +18,7 @@ public class TurnNoticeManager : MonoBehaviour
 	public void setTurnNotice(int player)
 	{
 		if (GameManager.Instance.gameMode == GameManager.GameModeType.MULTI) {
-			if (Game.Instance.currentPlayer == 1) {
+			if (Game.Instance.currentPlayer == Def.PLAYER_1) {
 				closePopup();
 			} else {
 				_multi.SetActive(true);

@@ -114,7 +114,7 @@ public class UIMain : UIScreen
 
 		// Multiplayer stays locked until at least one stage is cleared, so clearLevel is 0 before
 		// any clear. setMulti applies the same test.
-		if( PlayerInfo.Instance.clearLevel < 1 )
+		if( PlayerInfo.Instance.clearLevel < Def.MULTI_UNLOCK_STAGE )
 		{
 			_btnMulti.sprite = _sprMultiLock;
 		}
@@ -169,7 +169,7 @@ public class UIMain : UIScreen
 		// The mode is set even when multiplayer is locked and nothing else starts.
 		GameManager.Instance.gameMode = GameManager.GameModeType.MULTI;
 
-		if( PlayerInfo.Instance.clearLevel < 1 )
+		if( PlayerInfo.Instance.clearLevel < Def.MULTI_UNLOCK_STAGE )
 		{
 			// Stopping first restarts the blink from the beginning, so repeated taps do not run
 			// overlapping blinks. This works only because the coroutine is started by its string
@@ -242,7 +242,7 @@ public class UIMain : UIScreen
 		string filePath = string.Format("{0}{1}", Application.persistentDataPath, "/temp_stage.dat");
 		if (System.IO.File.Exists(filePath))
         {
-            UIManager.Instance.showPopup("ChoicePopup", 6, false);
+            UIManager.Instance.showPopup("ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.CONTINUE_STAGE, false);
         }
         else
         {
@@ -265,7 +265,7 @@ public class UIMain : UIScreen
         string filePath = string.Format("{0}{1}", Application.persistentDataPath, "/temp_offline.dat");
         if (System.IO.File.Exists(filePath))
         {
-            UIManager.Instance.showPopup("ChoicePopup", 7, false);
+            UIManager.Instance.showPopup("ChoicePopup", (int)ChoicePopup.CHOICE_POPUP_TYPE.CONTINUE_OFFLINE, false);
         }
         else
         {
@@ -392,16 +392,16 @@ public class UIMain : UIScreen
 
 	public void purchaseSpecial1()
 	{
-		Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, 6);
+		Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, Def.INAPP_PACK_10000);
 	}
 
 	public void purchaseSpecial2()
 	{
-		Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, 7);
+		Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, Def.INAPP_PACK_30000);
 	}
 
 	public void purchaseSpecial3()
 	{
-		Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, 8);
+		Adapter.Instance.send(MESSAGE.INAPP_PURCHASE, Def.INAPP_PACK_50000);
 	}
 }

@@ -24,7 +24,7 @@ public class UIStageSelect : UIScreen
     void OnEnable()
     {
         // This overrides any value set in the Inspector, so the map always holds 1000 stages.
-        _maxStage = 1000;
+        _maxStage = Def.MAX_STAGE;
         _scroll.setScroll(_maxStage, _rowCount);
         // The coroutine calls setScroll a second time, which in its first step runs the same setup
         // again with the same arguments.
@@ -57,7 +57,7 @@ public class UIStageSelect : UIScreen
     private System.Collections.IEnumerator gotoMainWithAdmob()
     {
         Adapter.Instance.send(MESSAGE.SHOW_ADMOB_INTER);
-        yield return new WaitForSeconds(0.4f);
+        yield return new WaitForSeconds(Def.INTERSTITIAL_DELAY);
 
         UIManager.Instance.changeScene("MainScene");
     }
