@@ -429,18 +429,18 @@ public class MoveBall : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Control points for the curve through current, placed along (backward - forward) and split by
-	/// the ratio of the neighbouring distances. If current, forward and backward coincide, a+b is
-	/// zero and the result is NaN.
+	/// Control points for the curve through current, placed along (nextPoint - prevPoint) and split
+	/// by the ratio of the neighbouring distances. If current, prevPoint and nextPoint coincide, a+b
+	/// is zero and the result is NaN.
 	/// </summary>
-	Vector3[] getControlPosition(Vector3 current, Vector3 forward, Vector3 backward) {
+	Vector3[] getControlPosition(Vector3 current, Vector3 prevPoint, Vector3 nextPoint) {
 		float control = 0.5f;
 		Vector3[] positions = new Vector3[2];
-		float a = Vector3.Distance(current, forward);
-		float b = Vector3.Distance(current, backward);
+		float a = Vector3.Distance(current, prevPoint);
+		float b = Vector3.Distance(current, nextPoint);
 		float prev = a/(a+b);
 		float next = b/(a+b);
-		Vector3 tangent = backward - forward; 
+		Vector3 tangent = nextPoint - prevPoint; 
 		
 		float fx = current.x - (prev * tangent.x * control);
 		float fy = current.y - (prev * tangent.y * control);
