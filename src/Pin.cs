@@ -170,11 +170,7 @@ public class Pin : MonoBehaviour {
 
 	bool isTilted( float angle )
 	{
-		angle = angle % 360f;
-		if( angle < 0f )
-		{
-			angle += 360f;
-		}
+		angle = Utils.CLAMP_NUM( 0f, 360f, angle );
 		return angle > Def.PIN_CLEAR_ROTATE && angle < 360f - Def.PIN_CLEAR_ROTATE;
 	}
 }
