@@ -61,8 +61,8 @@ public class MultiStartPopup : UIScreen
 
         //보낸 주사위 바이트가 받은 뒤에 게임 준비를 시작한다.
         byte[] dice = new byte[1];
-        // READY_FOR_START sent as the one-byte start signal; the game starts when the peer's reply sets
-        // isReadyForStart.
+        // READY_FOR_START sent as the one-byte start signal; the game starts when the peer's reply
+        // sets isReadyForStart.
         dice[0] = (byte)MESSAGE.READY_FOR_START;
         Adapter.Instance.send(MESSAGE.DATA, dice);
 
